@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class DakePuchase{
+	public string id;
+	public int amount;
+}
+public class UIIAP : MonoBehaviour {
+
+	public GameObject menu;
+	public List<DakePuchase> iaps = new List<DakePuchase>();
+	public string test;
+
+	public void OnClickShow(){
+		MenuSoundManager.instance.PlaySound ("ui_store");
+		menu.SetActive (true);
+	}
+
+	public void OnClickClose(){
+		MenuSoundManager.instance.PlaySound ("ui_back");
+		menu.SetActive (false);
+	}
+
+	public void OnClickBuy(int num){
+		PurchaseSuccess (num);
+	}
+
+	public void PurchaseSuccess(int num){
+		PlayerInfo.instance.AddDake (iaps [num].amount, true);
+	}
+
+}
