@@ -222,7 +222,7 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
         soundManager.PlayUnitSound(UnitSoundManager.UnitSoundType.weapon);
         // Only launcher weapons spawn a projectile and use ammo; any other type deals
         // myStats.damage straight to the target.
-        if (weapons[currentWeapon].type == Weapon.LauncherType.weapon)
+        if (weapons[currentWeapon].type == Weapon.WeaponType.ranged)
         {
             if (!lookingLeft)
             {
@@ -479,7 +479,7 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
             Stop();
             if (!myTarget.isDead)
             {
-                if (weapons[currentWeapon].type == Weapon.LauncherType.weapon)
+                if (weapons[currentWeapon].type == Weapon.WeaponType.ranged)
                 {
                     if (myTargetManager.CanSee(myTarget.transform))
                     {

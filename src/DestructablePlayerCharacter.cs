@@ -423,6 +423,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
             jumpNumer = 0;
             falling = false;
             landParticle.Play();
+            UIManager.instance.CanJump();
         }
     }
 
@@ -446,7 +447,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
         {
            StartCoroutine(AttackDelay());
 
-            if (weapons[currentWeapon].type == Weapon.Type.projectile)
+            if (weapons[currentWeapon].type == Weapon.WeaponType.ranged)
             {
                 bool _crit = false;
                 // Crit chance is a percentage compared against a random int 0..99, so 100 or more

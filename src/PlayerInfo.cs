@@ -278,6 +278,10 @@ public class PlayerInfo : MonoBehaviour
         if (levelledUp)
         {
             currentHealth = maxHealth = levels[level].health;
+            if (UIManager.instance)
+            {
+                UIManager.instance.StartCoroutine(UIManager.instance.DoLevelUpMessage());
+            }
         }
     }
 

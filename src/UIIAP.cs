@@ -7,6 +7,11 @@ public class DakePuchase{
 	public int amount;
 }
 public class UIIAP : MonoBehaviour {
+	public static UIIAP instance;
+
+	public void Awake(){
+		instance = this;
+	}
 
 	public GameObject menu;
 	public List<DakePuchase> iaps = new List<DakePuchase>();

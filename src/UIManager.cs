@@ -158,8 +158,7 @@ public class UIManager : MonoBehaviour
 
 
 
-        // Blocks repeated jumps until something calls CanJump; without that call the player can
-        // never jump again.
+        // Blocks repeated jumps until the player lands, which calls CanJump.
         if (canJump == false)
         {
             return;

@@ -437,7 +437,7 @@ public class WeaponInfoMenu:MonoBehaviour
     public void OnClickBuyDake()
     {
         OpenShop();
-        UIDakeShop.instance.OnClickShow();
+        UIIAP.instance.OnClickShow();
         UIPurchaseMenu.instance.OnClickSelectCatagory(0);
     }
 }

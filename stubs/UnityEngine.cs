@@ -39,6 +39,8 @@ namespace UnityEngine
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
             if (go) go.transform.root.gameObject.kept = true;
         }
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object =>
+            Host.objects.Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
         public static Object Instantiate(Object original) => Host.Copy(original, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.Copy(original, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Host.Copy(original, null, null);

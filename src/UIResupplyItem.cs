@@ -1,0 +1,69 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A resupply on the ready menu: prices what is missing (grenades, one gun's ammo, or all ammo)
+/// and grants it once bought.
+/// </summary>
+public class UIResupplyItem : MonoBehaviour
+{
+    public enum SupplyType { allAmmo, grenade, ammo }
+
+    public SupplyType supplyType;
+    public string gunID = string.Empty;
+    public int totalCost;
+    public int grenadeCost = 100;
+    public int ammoCost = 1;
+    public Text cost;
+
+    int missing;
+
+    public void SetUp()
+    {
+        PlayerInfo p = PlayerInfo.instance;
+        if (supplyType == SupplyType.grenade)
+        {
+            missing = Mathf.Max(0, p.myBag.grenadeCount - p.grenades);
+            totalCost = missing * grenadeCost;
+        }
+        else
+        {
+            missing = 0;
+            foreach (var pair in new System.Collections.Generic.Dictionary<string, int>(p.inventory))
+            {
+                if (supplyType == SupplyType.ammo ? pair.Key != gunID : !pair.Key.Contains("Wep_") || pair.Key.Contains("Knife") || pair.Key.Contains("Grenade"))
+                    continue;
+                WeaponInfo info = Resources.Load<WeaponInfo>("Weapons/" + pair.Key);
+                int max = Mathf.CeilToInt(info.myStats.maxAmmo * p.myBag.ammoMultiplier);
+                int have = p.inventory.ContainsKey(info.myStats.ammoID) ? p.inventory[info.myStats.ammoID] : 0;
+                missing += Mathf.Max(0, max - have);
+            }
+            totalCost = missing * ammoCost;
+        }
+        if (cost)
+            cost.text = totalCost.ToString();
+    }
+
+    public void SuccessPurcahse(bool save)
+    {
+        PlayerInfo p = PlayerInfo.instance;
+        if (supplyType == SupplyType.grenade)
+        {
+            p.grenades = p.myBag.grenadeCount;
+        }
+        else
+        {
+            foreach (var pair in new System.Collections.Generic.Dictionary<string, int>(p.inventory))
+            {
+                if (supplyType == SupplyType.ammo ? pair.Key != gunID : !pair.Key.Contains("Wep_") || pair.Key.Contains("Knife") || pair.Key.Contains("Grenade"))
+                    continue;
+                WeaponInfo info = Resources.Load<WeaponInfo>("Weapons/" + pair.Key);
+                int max = Mathf.CeilToInt(info.myStats.maxAmmo * p.myBag.ammoMultiplier);
+                p.AddInventoryItem(info.myStats.ammoID, max, max);
+            }
+        }
+        if (save)
+            p.SavePlayerData(false);
+        SetUp();
+    }
+}
