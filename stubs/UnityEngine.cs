@@ -85,7 +85,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
-            var c = (Component)Activator.CreateInstance(type);
+            var c = Host.Create(type);
             c.gameObject = this;
             Host.ApplyDefaults(c);
             components.Add(c);
@@ -1220,6 +1220,10 @@ namespace UnityEngine
             && t != typeof(string) && !t.IsArray && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null
             && !(t.IsGenericType);
 
+        // Like the engine, a component needs no parameterless constructor.
+        internal static Component Create(Type t) => (Component)(t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+            ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));
+
         internal static Type FindType(string name) =>
             AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
 
@@ -1263,7 +1267,7 @@ namespace UnityEngine
             foreach (var c in src.components)
             {
                 if (c is Transform || c.destroyed) continue;
-                var nc = (Component)Activator.CreateInstance(c.GetType());
+                var nc = Create(c.GetType());
                 nc.gameObject = go;
                 go.components.Add(nc);
                 map[c] = nc;
