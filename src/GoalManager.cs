@@ -43,40 +43,32 @@ public class GoalManager : MonoBehaviour
         }
     }
 
-    void Fail(Goal.GoalType type, string text)
+    // A goal still open is lost or won once, and its popup shows.
+    void Mark(Goal.GoalType type, string text, bool won)
     {
         foreach (Goal g in goals)
         {
-            if (g.goalType == type && !g.failed && !g.complete)
-            {
-                g.failed = true;
-                if (UIGoalAchievmentPopUp.instance)
-                    UIGoalAchievmentPopUp.instance.DoFail(LanguageManager.instance.GetText(text));
-            }
-        }
-    }
-
-    void Win(Goal.GoalType type, string text)
-    {
-        foreach (Goal g in goals)
-        {
-            if (g.goalType == type && !g.failed && !g.complete)
-            {
-                g.complete = true;
-                if (UIGoalAchievmentPopUp.instance)
-                    UIGoalAchievmentPopUp.instance.DoComplete(LanguageManager.instance.GetText(text));
-            }
+            if (g.goalType != type || g.failed || g.complete)
+                continue;
+            g.complete = won;
+            g.failed = !won;
+            if (!UIGoalAchievmentPopUp.instance)
+                continue;
+            if (won)
+                UIGoalAchievmentPopUp.instance.DoComplete(LanguageManager.instance.GetText(text));
+            else
+                UIGoalAchievmentPopUp.instance.DoFail(LanguageManager.instance.GetText(text));
         }
     }
 
     public void GoalTakeDamage()
     {
-        Fail(Goal.GoalType.noDamageTaken, "GoalNoHit");
+        Mark(Goal.GoalType.noDamageTaken, "GoalNoHit", false);
     }
 
     public void GoalDied()
     {
-        Fail(Goal.GoalType.noLivesLost, "GoalDontDie");
+        Mark(Goal.GoalType.noLivesLost, "GoalDontDie", false);
     }
 
     public void GoalKill()
@@ -84,7 +76,7 @@ public class GoalManager : MonoBehaviour
         kills++;
         ShowKills();
         if (enemies > 0 && kills >= enemies)
-            Win(Goal.GoalType.killAll, "GoalKillAll");
+            Mark(Goal.GoalType.killAll, "GoalKillAll", true);
     }
 
     void ShowKills()
@@ -98,9 +90,9 @@ public class GoalManager : MonoBehaviour
     /// </summary>
     public void GoalComplete()
     {
-        Win(Goal.GoalType.completeLevel, "GoalComplete");
-        Win(Goal.GoalType.noDamageTaken, "GoalNoHit");
-        Win(Goal.GoalType.noLivesLost, "GoalDontDie");
+        Mark(Goal.GoalType.completeLevel, "GoalComplete", true);
+        Mark(Goal.GoalType.noDamageTaken, "GoalNoHit", true);
+        Mark(Goal.GoalType.noLivesLost, "GoalDontDie", true);
     }
 
     public void SaveGoals()

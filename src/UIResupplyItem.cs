@@ -29,11 +29,8 @@ public class UIResupplyItem : MonoBehaviour
         else
         {
             missing = 0;
-            foreach (var pair in new System.Collections.Generic.Dictionary<string, int>(p.inventory))
+            foreach (WeaponInfo info in Guns())
             {
-                if (supplyType == SupplyType.ammo ? pair.Key != gunID : !pair.Key.Contains("Wep_") || pair.Key.Contains("Knife") || pair.Key.Contains("Grenade"))
-                    continue;
-                WeaponInfo info = Resources.Load<WeaponInfo>("Weapons/" + pair.Key);
                 int max = Mathf.CeilToInt(info.myStats.maxAmmo * p.myBag.ammoMultiplier);
                 int have = p.inventory.ContainsKey(info.myStats.ammoID) ? p.inventory[info.myStats.ammoID] : 0;
                 missing += Mathf.Max(0, max - have);
@@ -42,6 +39,19 @@ public class UIResupplyItem : MonoBehaviour
         }
         if (cost)
             cost.text = totalCost.ToString();
+    }
+
+    // The guns this resupply fills: the one gun, or every held gun.
+    System.Collections.Generic.List<WeaponInfo> Guns()
+    {
+        var guns = new System.Collections.Generic.List<WeaponInfo>();
+        foreach (string key in PlayerInfo.instance.inventory.Keys)
+        {
+            if (supplyType == SupplyType.ammo ? key != gunID : !key.Contains("Wep_") || key.Contains("Knife") || key.Contains("Grenade"))
+                continue;
+            guns.Add(Resources.Load<WeaponInfo>("Weapons/" + key));
+        }
+        return guns;
     }
 
     public void SuccessPurcahse(bool save)
@@ -53,11 +63,8 @@ public class UIResupplyItem : MonoBehaviour
         }
         else
         {
-            foreach (var pair in new System.Collections.Generic.Dictionary<string, int>(p.inventory))
+            foreach (WeaponInfo info in Guns())
             {
-                if (supplyType == SupplyType.ammo ? pair.Key != gunID : !pair.Key.Contains("Wep_") || pair.Key.Contains("Knife") || pair.Key.Contains("Grenade"))
-                    continue;
-                WeaponInfo info = Resources.Load<WeaponInfo>("Weapons/" + pair.Key);
                 int max = Mathf.CeilToInt(info.myStats.maxAmmo * p.myBag.ammoMultiplier);
                 p.AddInventoryItem(info.myStats.ammoID, max, max);
             }
