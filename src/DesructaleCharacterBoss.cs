@@ -8,8 +8,7 @@ public class DesructaleCharacterBoss : DestructableCharacter
     public override void Start()
     {
         UIBossHealth.instance.obj.SetActive(true);
-        UIBossHealth.instance.healthBar.value = myStats.health / myStats.maxHealth;
-        UIBossHealth.instance.SetAmount(Mathf.FloorToInt(myStats.health) + "/" + Mathf.FloorToInt(myStats.maxHealth));
+        ShowHealth();
     }
 
     /// <summary>
@@ -25,6 +24,11 @@ public class DesructaleCharacterBoss : DestructableCharacter
     public void Heal(float amount)
     {
         myStats.health = Mathf.Min(myStats.maxHealth, myStats.health + amount);
+        ShowHealth();
+    }
+
+    void ShowHealth()
+    {
         UIBossHealth.instance.healthBar.value = myStats.health / myStats.maxHealth;
         UIBossHealth.instance.SetAmount(Mathf.FloorToInt(myStats.health) + "/" + Mathf.FloorToInt(myStats.maxHealth));
     }

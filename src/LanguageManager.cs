@@ -23,11 +23,6 @@ public class LanguageManager : MonoBehaviour
     public void Load(string newLanguage)
     {
         language = newLanguage;
-        TextAsset_Load();
-    }
-
-    void TextAsset_Load()
-    {
         string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "Languages", language + ".json");
         texts = System.IO.File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(file)) : new Dictionary<string, string>();
     }
