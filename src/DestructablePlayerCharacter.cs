@@ -485,6 +485,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
 
                         myproj.team = team;
                         myproj.myStats.damage = weapons[currentWeapon].myStats.damage;
+                        myproj.myStats.blockadeDamage = weapons[currentWeapon].myStats.damageVsBlockers;
                         myproj.myStats.speed = weapons[currentWeapon].myStats.projectileSpeed;
                         myproj.myStats.range = weapons[currentWeapon].myStats.range;
                         myproj.passThrough = weapons[currentWeapon].myStats.passTrhough;
@@ -530,6 +531,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
 
                         myproj.team = team;
                         myproj.myStats.damage = weapons[currentWeapon].myStats.damage;
+                        myproj.myStats.blockadeDamage = weapons[currentWeapon].myStats.damageVsBlockers;
                         myproj.myStats.speed = weapons[currentWeapon].myStats.projectileSpeed;
                         myproj.myStats.range = weapons[currentWeapon].myStats.range;
                         myproj.passThrough = weapons[currentWeapon].myStats.passTrhough;

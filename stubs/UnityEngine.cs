@@ -801,6 +801,14 @@ namespace UnityEngine
         public static Vector2 gravity = new Vector2(0, -9.81f);
         public const int AllLayers = -1;
 
+        // The project's layer collision matrix: pairs of layers whose colliders never meet.
+        internal static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore) ignoredLayers.Add(pair); else ignoredLayers.Remove(pair);
+        }
+
         internal static List<Collider2D> Colliders(int mask) =>
             Host.objects.Where(g => g.activeInHierarchy && (mask & (1 << g.layer)) != 0)
                 .SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
@@ -881,6 +889,7 @@ namespace UnityEngine
                     Collider2D a = all[i], b = all[j];
                     Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if ((!ra && !rb) || (ra && ra == rb)) continue;
+                    if (ignoredLayers.Contains((Math.Min(a.gameObject.layer, b.gameObject.layer), Math.Max(a.gameObject.layer, b.gameObject.layer)))) continue;
                     bool solid = !a.isTrigger && !b.isTrigger;
                     if (Touch(a, b, solid ? 0.01f : 0f)) now.Add((a, b));
                 }
@@ -965,7 +974,7 @@ namespace UnityEngine
         {
             foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); routines.Clear(); destroys.Clear(); sceneBuilders.Clear();
-            errors.Clear(); Physics2D.contacts.Clear(); Resources.Reset(); Input.Reset(); PlayerPrefs.Forget();
+            errors.Clear(); Physics2D.contacts.Clear(); Physics2D.ignoredLayers.Clear(); Resources.Reset(); Input.Reset(); PlayerPrefs.Forget();
             Time.time = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.deltaTime = 0; Time.realtimeSinceStartup = 0;
             Random.InitState(seed);
             SceneManager.Reset();
@@ -1344,6 +1353,7 @@ namespace UnityEngine
                 else if (t == typeof(Transform) || t == typeof(RectTransform)) v = Child(c, f.Name).transform;
                 else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
                     v = c.GetComponent(t) ?? Child(c, f.Name).AddComponent(t);
+                if (v is Collider2D placeholder && placeholder.gameObject != c.gameObject) placeholder.enabled = false; // blank: touches nothing
                 if (v != null) f.SetValue(c, v);
             }
             return c;

@@ -3,7 +3,7 @@ using UnityEngine;
 // The bootcamp stage, built in code from the game's real classes as a scene would hold them.
 public class Stage
 {
-    public const int GroundLayer = 8;
+    public const int GroundLayer = 8, SightLayer = 9, ProjectileLayer = 10;
     public DestructablePlayerCharacter player;
     public UIManager ui;
 
@@ -11,6 +11,20 @@ public class Stage
     {
         var go = Host.NewPrefab(name);
         Host.RegisterPrefab(path, go);
+        return go;
+    }
+
+    static GameObject ProjectilePrefab(string name)
+    {
+        var go = Prefab("Prefabs/" + name, name);
+        go.layer = ProjectileLayer;
+        go.AddComponent<Rigidbody2D>().isKinematic = true;
+        var bc = go.AddComponent<BoxCollider2D>();
+        bc.isTrigger = true; bc.size = new Vector2(0.2f, 0.2f);
+        var proj = Host.Wire(go.AddComponent<Projectile>());
+        proj.col = bc;
+        proj.destructLayer = 1;
+        proj.waitTime = 0.5f;
         return go;
     }
 
@@ -27,15 +41,17 @@ public class Stage
     {
         var s = new Stage();
         SceneManagerLoad("Level_0_Stage_1");
+        // The project's collision matrix: sight circles see bodies only, bullets fly through them.
+        Physics2D.IgnoreLayerCollision(SightLayer, SightLayer);
+        Physics2D.IgnoreLayerCollision(SightLayer, ProjectileLayer);
         new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
 
-        var bullet = Prefab("Prefabs/Bullet", "Bullet");
-        bullet.AddComponent<Rigidbody2D>().isKinematic = true;
-        var bc = bullet.AddComponent<BoxCollider2D>();
-        bc.isTrigger = true; bc.size = new Vector2(0.2f, 0.2f);
-        var proj = Host.Wire(bullet.AddComponent<Projectile>());
-        proj.col = bc;
+        var bullet = ProjectilePrefab("Bullet");
+        var rocket = ProjectilePrefab("Rocket");
+        rocket.GetComponent<Projectile>().explosive = true;
         WeaponPrefab("Wep_Pistol_0", bullet);
+        WeaponPrefab("Wep_Shotgun_0", bullet);
+        WeaponPrefab("Wep_Launcher_0", rocket);
         WeaponPrefab("Wep_Knife_0", null);
         WeaponPrefab("Wep_Grenade_0", null);
 
@@ -74,13 +90,13 @@ public class Stage
         ground.transform.position = new Vector3(20, -0.5f, 0);
         ground.AddComponent<BoxCollider2D>().size = new Vector2(80, 1);
 
-        var p = new GameObject("Player");
+        var p = new GameObject("Player") { tag = "Player" };
         p.SetActive(false);
         p.transform.position = new Vector3(0, 0.5f, 0);
         var rb = p.AddComponent<Rigidbody2D>();
         var col = p.AddComponent<BoxCollider2D>();
         col.size = new Vector2(0.8f, 1f);
-        var tm = new GameObject("Targets");
+        var tm = new GameObject("Targets") { layer = SightLayer };
         tm.transform.SetParent(p.transform);
         var targets = tm.AddComponent<TargetManager>();
         targets.player = true;
@@ -100,8 +116,71 @@ public class Stage
         s.player.soundManager = p.AddComponent<UnitSoundManager>();
         s.player.grenade = Prefab("Prefabs/Grenade", "Grenade");
         cam.target = s.player.camTarget;
+        // The gun's muzzle, ahead of the body (which faces right at a scale x of -1).
+        s.player.body.localScale = new Vector3(-1, 1, 1);
+        s.player.firepoint.SetParent(s.player.body);
+        s.player.firepoint.localPosition = new Vector3(-0.7f, 0.2f, 0);
         p.SetActive(true);
         return s;
+    }
+
+    // A Barf zombie as a level places it: asleep behind its sight trigger until the player comes near.
+    public static T Enemy<T>(float x, float health = 30) where T : DestructableAICharacter
+    {
+        var z = new GameObject("Zombie") { tag = "Enemy" };
+        z.SetActive(false);
+        z.transform.position = new Vector3(x, 0.5f, 0);
+        var rb = z.AddComponent<Rigidbody2D>();
+        var col = z.AddComponent<BoxCollider2D>();
+        col.size = new Vector2(0.8f, 1f);
+        var tm = new GameObject("Targets") { layer = SightLayer };
+        tm.transform.SetParent(z.transform);
+        var targets = tm.AddComponent<TargetManager>();
+        targets.tran = z.transform;
+        var sight = tm.AddComponent<CircleCollider2D>();
+        sight.isTrigger = true; sight.radius = 6;
+        targets.myCircle = sight;
+        var ai = z.AddComponent<T>();
+        ai.myTargetManager = targets;
+        targets.myDest = ai;
+        Host.Wire(ai);
+        ai.team = 1;
+        ai.rigidBody = rb;
+        ai.myBoxCollider = col;
+        ai.soundManager = z.AddComponent<UnitSoundManager>();
+        ai.myStats = new DestructableStats { health = health, maxHealth = health, speed = 2, attackRange = 1, damage = 10, gold = 9, xp = 5, sightRange = 6 };
+        ai.weapons.Add(z.AddComponent<Weapon>());
+        ai.weapons[0].myStats.fireInterval = 1;
+        ai.itemToDrop.Add(Pickup<PickUpCoin>("Coin"));
+        z.SetActive(true);
+        return ai;
+    }
+
+    // A still enemy target, as a crate or a gate stands in a level.
+    public static Destructable Dummy(float x, float health = 1000)
+    {
+        var go = new GameObject("Dummy") { tag = "Enemy" };
+        go.transform.position = new Vector3(x, 0.5f, 0);
+        go.AddComponent<Rigidbody2D>().isKinematic = true;
+        go.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1f);
+        var d = go.AddComponent<Destructable>();
+        d.team = 1;
+        d.myStats.health = d.myStats.maxHealth = health;
+        return d;
+    }
+
+    public static GameObject Pickup<T>(string name) where T : PickUp
+    {
+        var go = Prefab("Prefabs/" + name, name);
+        var p = go.AddComponent<T>();
+        p.rigBody = go.AddComponent<Rigidbody2D>();
+        p.groundCollider = go.AddComponent<CircleCollider2D>();
+        p.groundCollider.radius = 0.2f;
+        p.trigger = go.AddComponent<BoxCollider2D>();
+        p.trigger.isTrigger = true;
+        p.fadeSpeed = 2;
+        Host.Wire(p);
+        return go;
     }
 
     static void SceneManagerLoad(string name)

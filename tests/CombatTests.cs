@@ -1,0 +1,122 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class CombatTests : EngineTest
+{
+    static int Bullets() => Object.FindObjectsOfType<Projectile>().Count(p => p.col.enabled);
+
+    static void Fire(int frames)
+    {
+        Input.SetKey(KeyCode.L, true);
+        Host.Step(frames);
+        Input.ReleaseAll();
+    }
+
+    [Fact]
+    public void HeldFireShootsTheZombieSpendsAmmoShowsItAndStabsWhenEmpty()
+    {
+        var s = Stage.Build();
+        var zombie = Stage.Enemy<DestructibleAICharacterBarf>(5, health: 1000);
+        Host.Step(10);
+        int ammo = PlayerInfo.instance.inventory["Ammo_Pistol"];
+        Fire(5);
+        Host.Step(30);
+        Assert.Equal(ammo - 1, PlayerInfo.instance.inventory["Ammo_Pistol"]);
+        Assert.Equal((ammo - 1).ToString(), s.ui.ammoCount.text);
+        Assert.Equal(990, zombie.myStats.health);
+
+        PlayerInfo.instance.inventory["Ammo_Pistol"] = 0;
+        Fire(1);
+        Assert.False(s.player.canMelee);
+        Assert.Equal(0, Bullets());
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void SpreadAndBurstFireAllTheirProjectilesForOneAmmo()
+    {
+        foreach (var mode in new[] { "spread", "burst" })
+        {
+            Host.Reset();
+            var s = Stage.Build();
+            PlayerInfo.instance.inventory.Remove("Wep_Pistol_0");
+            PlayerInfo.instance.inventory["Wep_Shotgun_0"] = 1;
+            PlayerInfo.instance.inventory["Ammo_Shotgun"] = 5;
+            Host.Step(1);
+            s.player.weapons[0].myStats.fireMode = mode;
+            Fire(1);
+            Assert.Equal(3, Bullets());
+            Assert.Equal(4, PlayerInfo.instance.inventory["Ammo_Shotgun"]);
+            var shots = Object.FindObjectsOfType<Projectile>().Select(p => mode == "burst" ? p.transform.position.y : p.transform.eulerAngles.z);
+            Assert.Equal(3, shots.Distinct().Count());
+        }
+    }
+
+    [Fact]
+    public void HitsCritPierceSpareTheTeamAndBlockadesTakeBlockerDamage()
+    {
+        var s = Stage.Build();
+        var near = Stage.Dummy(4);
+        var far = Stage.Dummy(7);
+        far.team = 0;
+        Host.Step(1);
+        var pistol = s.player.weapons[0].myStats;
+        pistol.critChance = 100;
+        pistol.passTrhough = 1;
+        Fire(1);
+        Host.Step(40);
+        Assert.Equal(1000 - pistol.damage * pistol.critAmount, near.myStats.health);
+        Assert.Equal(1000, far.myStats.health);
+
+        far.team = 1;
+        Host.Step(20);
+        pistol.critChance = -1;
+        near.blockade = true;
+        pistol.damageVsBlockers = 3;
+        near.myStats.health = 1000;
+        Fire(1);
+        Host.Step(40);
+        Assert.Equal(1000 - pistol.damageVsBlockers, near.myStats.health);
+        Assert.Equal(1000 - pistol.damage, far.myStats.health);
+    }
+
+    [Fact]
+    public void AnExplosiveShotHurtsEveryEnemyAroundItsImpact()
+    {
+        var s = Stage.Build();
+        PlayerInfo.instance.inventory.Remove("Wep_Pistol_0");
+        PlayerInfo.instance.inventory["Wep_Launcher_0"] = 1;
+        PlayerInfo.instance.inventory["Ammo_Launcher"] = 2;
+        var a = Stage.Dummy(5);
+        var b = Stage.Dummy(6.5f);
+        Host.Step(1);
+        Fire(1);
+        Host.Step(60);
+        Assert.True(a.myStats.health < 1000);
+        Assert.True(b.myStats.health < 1000);
+    }
+
+    [Fact]
+    public void TheFireIntervalSetsTheRateOfHeldFire()
+    {
+        var s = Stage.Build();
+        Host.Step(1);
+        int ammo = PlayerInfo.instance.inventory["Ammo_Pistol"];
+        Fire(50); // one second at a 0.3 s interval: shots at 0, 0.3, 0.6 and 0.9 s
+        Assert.Equal(ammo - 4, PlayerInfo.instance.inventory["Ammo_Pistol"]);
+    }
+
+    [Fact]
+    public void ADestructableDiesOnceAndDropsItsItemsOnce()
+    {
+        Stage.Build();
+        var crate = new GameObject("Crate").AddComponent<Destructable>();
+        crate.itemToDrop.Add(Stage.Pickup<PickUpCoin>("Coin"));
+        crate.myStats.health = 10;
+        crate.TakeDamage(15);
+        crate.TakeDamage(15);
+        Assert.True(crate.isDead);
+        Assert.Single(Object.FindObjectsOfType<PickUpCoin>());
+    }
+}
