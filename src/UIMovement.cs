@@ -520,7 +520,7 @@ public class UIMovement : MonoBehaviour
 
     public void MoneyComplete(GameObject money)
     {
-    
+        ObjectPool.instance.ReturnAnObject(money);
     }
 
     /// <summary>

@@ -972,7 +972,8 @@ namespace UnityEngine
         // A clean engine: no objects, no prefabs or scene builders, time 0, empty PlayerPrefs.
         public static void Reset(int seed = 1)
         {
-            foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
+            // The last run's scene is unloaded as the engine does it: OnDisable, then OnDestroy.
+            foreach (var go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); routines.Clear(); destroys.Clear(); sceneBuilders.Clear();
             errors.Clear(); Physics2D.contacts.Clear(); Physics2D.ignoredLayers.Clear(); Resources.Reset(); Input.Reset(); PlayerPrefs.Forget();
             Time.time = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.deltaTime = 0; Time.realtimeSinceStartup = 0;

@@ -120,3 +120,65 @@ public class CombatTests : EngineTest
         Assert.Single(Object.FindObjectsOfType<PickUpCoin>());
     }
 }
+
+public class MeleeAndGrenadeTests : EngineTest
+{
+    [Fact]
+    public void TheKnifeSlicesAZombieInFrontWithItsEffect()
+    {
+        var s = Stage.Build();
+        var zombie = Stage.Enemy<DestructibleAICharacterBarf>(1.3f, health: 20);
+        var behind = Stage.Dummy(-1.5f);
+        Host.Step(2);
+        Input.SetKey(KeyCode.K, true);
+        Host.Step(1);
+        Input.ReleaseAll();
+        Assert.False(s.player.canMelee);
+        Host.Step(30);
+        Assert.True(s.player.canMelee);
+        Assert.True(zombie.isDead);
+        Assert.Equal(DeathType.horizontalSlice, zombie.deathType);
+        Assert.Equal(1000, behind.myStats.health);
+        Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.name.StartsWith("FX_Slash"));
+
+        // In the air the swing is a vertical slice: double damage.
+        var dummy = Stage.Dummy(1.3f);
+        Host.Step(2);
+        s.player.falling = true;
+        s.player.MeleeAttack();
+        Host.Step(30);
+        Assert.Equal(1000 - 2 * s.player.meleeWeapon.myStats.damage, dummy.myStats.health);
+        Assert.Equal(DeathType.verticleSlice, dummy.deathType);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void SwitchingWeaponsShowsTheNextOneAndAGrenadeExplodesOnTheEnemiesAround()
+    {
+        var s = Stage.Build();
+        PlayerInfo.instance.inventory["Wep_Shotgun_0"] = 1;
+        PlayerInfo.instance.inventory["Ammo_Shotgun"] = 7;
+        var a = Stage.Dummy(4);
+        var b = Stage.Dummy(5.5f);
+        Host.Step(2);
+        var first = s.player.weapons[0];
+        Input.SetKey(KeyCode.Alpha1, true);
+        Host.Step(1);
+        Input.ReleaseAll();
+        Assert.NotSame(first, s.player.weapons[s.player.currentWeapon]);
+        Assert.Equal(PlayerInfo.instance.inventory[s.player.weapons[s.player.currentWeapon].myStats.ammoID].ToString(), s.ui.ammoCount.text);
+        Assert.Same(s.player.weapons[s.player.currentWeapon].weaponHud, s.ui.weaponIcon.sprite);
+
+        int grenades = PlayerInfo.instance.grenades;
+        Input.SetKey(KeyCode.J, true);
+        Host.Step(1);
+        Input.ReleaseAll();
+        Assert.Equal((grenades - 1).ToString(), s.ui.grenadeCount.text);
+        Host.Step(120);
+        var thrown = Object.FindObjectsOfType<Grenade>().Single();
+        Assert.True(thrown.hasExploded);
+        Assert.True(a.myStats.health < 1000);
+        Assert.True(b.myStats.health < 1000);
+        Assert.Empty(Host.errors);
+    }
+}

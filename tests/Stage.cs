@@ -58,9 +58,17 @@ public class Stage
         var managers = new GameObject("Managers");
         managers.AddComponent<ObjectPool>();
         managers.AddComponent<GameManager>();
-        Host.Wire(managers.AddComponent<EffectManager>());
+        var effects = Host.Wire(managers.AddComponent<EffectManager>());
+        foreach (var type in System.Enum.GetNames(typeof(EffectManager.EffectType)))
+        {
+            var fx = Prefab("Prefabs/FX_" + type, "FX_" + type);
+            fx.AddComponent<ParticleSystem>();
+            effects.effects.Add(fx);
+        }
         Host.Wire(managers.AddComponent<UICombatText>());
-        Host.Wire(managers.AddComponent<XPManager>());
+        var xp = managers.AddComponent<XPManager>();
+        xp.xpItem = Pickup<PickUpXP>("XP");
+        xp.xpBoosted = Pickup<PickUpXP>("XPBoosted");
         managers.AddComponent<GoalManager>();
         managers.AddComponent<UISalvage>();
         managers.AddComponent<AchivementManager>();
@@ -84,7 +92,15 @@ public class Stage
         for (int i = 0; i < 11; i++) s.ui.healthSprites.Add(new Sprite());
         for (int i = 0; i < 3; i++) { s.ui.healthHeads.Add(new Sprite()); s.ui.healthPacks.Add(new GameObject("pack" + i)); }
         s.ui.scalePulse = Host.Wire(new GameObject("pulse").AddComponent<ScalePulse>());
-        Host.Wire(canvas.AddComponent<UIMovement>());
+        var movement = canvas.AddComponent<UIMovement>();
+        foreach (var f in typeof(UIMovement).GetFields())
+            if (f.FieldType == typeof(GameObject))
+            {
+                var icon = Prefab("Prefabs/Icon_" + f.Name, "Icon_" + f.Name);
+                icon.AddComponent<UIMovementItem>();
+                f.SetValue(movement, icon);
+            }
+        Host.Wire(movement);
 
         var ground = new GameObject("Ground") { tag = "Ground", layer = GroundLayer };
         ground.transform.position = new Vector3(20, -0.5f, 0);
@@ -115,6 +131,11 @@ public class Stage
         s.player.myPlayerStats = p.AddComponent<PlayerStat>();
         s.player.soundManager = p.AddComponent<UnitSoundManager>();
         s.player.grenade = Prefab("Prefabs/Grenade", "Grenade");
+        var grenade = s.player.grenade.AddComponent<Grenade>();
+        grenade.myRig = s.player.grenade.AddComponent<Rigidbody2D>();
+        grenade.myCol = s.player.grenade.AddComponent<CircleCollider2D>();
+        grenade.myCol.radius = 0.2f;
+        Host.Wire(grenade);
         cam.target = s.player.camTarget;
         // The gun's muzzle, ahead of the body (which faces right at a scale x of -1).
         s.player.body.localScale = new Vector3(-1, 1, 1);
