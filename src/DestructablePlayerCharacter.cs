@@ -355,10 +355,10 @@ public class DestructablePlayerCharacter : DestructableCharacter
         if (myStats.health <= 0)
         {
             soundManager.PlayUnitSound(UnitSoundManager.UnitSoundType.death);
-            isDead = true;
             // Saves one last spot on death so Continue returns near where the player fell, if they
             // were grounded.
             SaveconPoint();
+            isDead = true;
             GoalManager.instance.GoalDied();
             GameManager.instance.PlayerDied();
             ChangeState(State.dead);

@@ -821,7 +821,7 @@ namespace UnityEngine
             foreach (var c in Colliders(layerMask))
             {
                 float t; Vector2 n;
-                if (!RayHit(c, origin, d, out t, out n) || t > distance || t >= bestT) continue;
+                if (!RayHit(c, origin, d, out t, out n) || t > distance + 1e-4f || t >= bestT) continue; // bodies rest within a hair of the ground
                 bestT = t;
                 best = new RaycastHit2D { collider = c, point = origin + d * t, normal = n, distance = t };
             }

@@ -14,6 +14,13 @@ public class Stage
         return go;
     }
 
+    public static CanvasFade Fade(string name)
+    {
+        var fade = Host.Wire(new GameObject(name).AddComponent<CanvasFade>());
+        fade.group = fade.gameObject.AddComponent<CanvasGroup>();
+        return fade;
+    }
+
     static GameObject ProjectilePrefab(string name)
     {
         var go = Prefab("Prefabs/" + name, name);
@@ -78,17 +85,14 @@ public class Stage
         managers.AddComponent<AdRewards>();
         managers.AddComponent<LanguageManager>();
         managers.AddComponent<BoxSpawner>();
+        managers.AddComponent<PadController>();
         Host.Wire(managers.AddComponent<TokenManager>());
         var cam = Host.Wire(new GameObject("Camera").AddComponent<CameraFollow>());
 
         var canvas = new GameObject("GameCanvas");
         s.ui = Host.Wire(canvas.AddComponent<UIManager>());
         foreach (var name in new[] { "checkpoint", "myFade", "LevelUpText" })
-        {
-            var fade = Host.Wire(new GameObject(name).AddComponent<CanvasFade>());
-            fade.group = fade.gameObject.AddComponent<CanvasGroup>();
-            typeof(UIManager).GetField(name).SetValue(s.ui, fade);
-        }
+            typeof(UIManager).GetField(name).SetValue(s.ui, Fade(name));
         for (int i = 0; i < 11; i++) s.ui.healthSprites.Add(new Sprite());
         for (int i = 0; i < 3; i++) { s.ui.healthHeads.Add(new Sprite()); s.ui.healthPacks.Add(new GameObject("pack" + i)); }
         s.ui.scalePulse = Host.Wire(new GameObject("pulse").AddComponent<ScalePulse>());
