@@ -13,6 +13,12 @@ public class DestructableAICharacter : DestructableCharacter
     public bool startActive;
     public bool hasAIStarted;
 
+    public override void Start()
+    {
+        if (startActive)
+            AIStartUp();
+    }
+
     public void AIStartUp()
     {
         hasAIStarted = true;
@@ -39,6 +45,19 @@ public class DestructableAICharacter : DestructableCharacter
             ObjectPool.instance.ReturnAnObject(myHealthbar.gameObject);
             myHealthbar = null;
         }
+    }
+
+    /// <summary>
+    /// A hit shows on the health bar and pops up its damage over the target point.
+    /// </summary>
+    public override void TakeDamage(float amount, bool criticalHit, bool ignorehealthpacks = false)
+    {
+        if (isDead)
+            return;
+        base.TakeDamage(amount, criticalHit, ignorehealthpacks);
+        if (myHealthbar)
+            myHealthbar.SetHealth(myStats.health / myStats.maxHealth);
+        UICombatText.instance.ShowText(criticalHit ? UICombatText.PopUpTypes.critDamage : UICombatText.PopUpTypes.damage, targetPoint.position + Vector3.up, UICombatText.instance.SetNumber(amount));
     }
 
     public virtual void GetTarget()

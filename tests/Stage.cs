@@ -72,7 +72,13 @@ public class Stage
             fx.AddComponent<ParticleSystem>();
             effects.effects.Add(fx);
         }
-        Host.Wire(managers.AddComponent<UICombatText>());
+        var popups = managers.AddComponent<UICombatText>();
+        foreach (var type in System.Enum.GetNames(typeof(UICombatText.PopUpTypes)))
+        {
+            var popup = Prefab("Prefabs/Popup_" + type, "Popup_" + type);
+            Host.NewPrefab("Label").AddComponent<UnityEngine.UI.Text>().transform.SetParent(popup.transform);
+            popups.popUps.Add(popup);
+        }
         var xp = managers.AddComponent<XPManager>();
         xp.xpItem = Pickup<PickUpXP>("XP");
         xp.xpBoosted = Pickup<PickUpXP>("XPBoosted");
@@ -96,6 +102,10 @@ public class Stage
         for (int i = 0; i < 11; i++) s.ui.healthSprites.Add(new Sprite());
         for (int i = 0; i < 3; i++) { s.ui.healthHeads.Add(new Sprite()); s.ui.healthPacks.Add(new GameObject("pack" + i)); }
         s.ui.scalePulse = Host.Wire(new GameObject("pulse").AddComponent<ScalePulse>());
+        var bars = Host.Wire(canvas.AddComponent<UIHealthBarManager>());
+        bars.healthbarObj = Prefab("Prefabs/HealthBar", "HealthBar");
+        var bar = Host.Wire(bars.healthbarObj.AddComponent<UIHealthBar>());
+        bar.hbars = new[] { bar.skull };
         var movement = canvas.AddComponent<UIMovement>();
         foreach (var f in typeof(UIMovement).GetFields())
             if (f.FieldType == typeof(GameObject))
@@ -117,7 +127,7 @@ public class Stage
         var col = p.AddComponent<BoxCollider2D>();
         col.size = new Vector2(0.8f, 1f);
         var tm = new GameObject("Targets") { layer = SightLayer };
-        tm.transform.SetParent(p.transform);
+        tm.transform.SetParent(p.transform, false);
         var targets = tm.AddComponent<TargetManager>();
         targets.player = true;
         targets.canDeactivate = false;
@@ -159,7 +169,7 @@ public class Stage
         var col = z.AddComponent<BoxCollider2D>();
         col.size = new Vector2(0.8f, 1f);
         var tm = new GameObject("Targets") { layer = SightLayer };
-        tm.transform.SetParent(z.transform);
+        tm.transform.SetParent(z.transform, false);
         var targets = tm.AddComponent<TargetManager>();
         targets.tran = z.transform;
         var sight = tm.AddComponent<CircleCollider2D>();

@@ -1,0 +1,41 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class EnemyTests : EngineTest
+{
+    [Fact]
+    public void ZombiesWakeOnSightPursueHurtDieWithTheirDropsAndSleepOutOfSight()
+    {
+        var s = Stage.Build();
+        var barf = Stage.Enemy<DestructibleAICharacterBarf>(10);
+        var fish = Stage.Enemy<DestructibleAICharacterFish>(-3);
+        Host.Step(20);
+        Assert.False(barf.hasAIStarted);
+        Assert.Equal(10, barf.transform.position.x, 2);
+
+        Input.SetKey(KeyCode.D, true);
+        Host.Step(40);
+        Input.ReleaseAll();
+        Assert.True(barf.hasAIStarted);
+        var bar = barf.myHealthbar;
+        Assert.False(bar.inPool);
+        Assert.False(fish.gameObject.activeSelf); // left behind: asleep
+        Host.Step(250);
+        Assert.True(barf.transform.position.x < 6);
+        Assert.True(s.player.myStats.health < s.player.myStats.maxHealth);
+
+        Input.SetKey(KeyCode.L, true);
+        Host.Step(80);
+        Input.ReleaseAll();
+        Assert.True(barf.isDead);
+        Assert.True(bar.inPool);
+        Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.text == "10" && t.transform.parent.name.StartsWith("Popup"));
+        var coins = Object.FindObjectsOfType<PickUpCoin>();
+        Assert.InRange(coins.Length, 3, 4);
+        Assert.All(coins, c => Assert.Equal(Mathf.CeilToInt(9f / coins.Length), c.amount));
+        Assert.NotEmpty(Object.FindObjectsOfType<PickUpXP>());
+        Assert.Empty(Host.errors);
+    }
+}
