@@ -92,7 +92,11 @@ public class Stage
         managers.AddComponent<LanguageManager>();
         managers.AddComponent<BoxSpawner>();
         managers.AddComponent<PadController>();
-        Host.Wire(managers.AddComponent<TokenManager>());
+        Host.Wire(managers.AddComponent<TokenManager>()).tokenObj = Pickup<PickUpToken>("Token");
+        var ambush = managers.AddComponent<AmbushManager>();
+        ambush.zombies.Add(Enemy<DestructibleAICharacterBarf>(0, prefab: true).gameObject);
+        ambush.spawnPoints.Add(new GameObject("Spawn").transform);
+        ambush.spawnPoints[0].position = new Vector3(12, 0.5f, 0);
         var cam = Host.Wire(new GameObject("Camera").AddComponent<CameraFollow>());
 
         var canvas = new GameObject("GameCanvas");
@@ -102,6 +106,8 @@ public class Stage
         for (int i = 0; i < 11; i++) s.ui.healthSprites.Add(new Sprite());
         for (int i = 0; i < 3; i++) { s.ui.healthHeads.Add(new Sprite()); s.ui.healthPacks.Add(new GameObject("pack" + i)); }
         s.ui.scalePulse = Host.Wire(new GameObject("pulse").AddComponent<ScalePulse>());
+        var boss = Host.Wire(canvas.AddComponent<UIBossHealth>());
+        for (int i = 0; i < 3; i++) boss.flowers.Add(new GameObject("FlowerIcon"));
         var bars = Host.Wire(canvas.AddComponent<UIHealthBarManager>());
         bars.healthbarObj = Prefab("Prefabs/HealthBar", "HealthBar");
         var bar = Host.Wire(bars.healthbarObj.AddComponent<UIHealthBar>());
@@ -160,15 +166,18 @@ public class Stage
     }
 
     // A Barf zombie as a level places it: asleep behind its sight trigger until the player comes near.
-    public static T Enemy<T>(float x, float health = 30) where T : DestructableAICharacter
+    public static T Enemy<T>(float x, float health = 30, bool prefab = false) where T : DestructableCharacter
     {
-        var z = new GameObject("Zombie") { tag = "Enemy" };
-        z.SetActive(false);
+        GameObject New(string name) => prefab ? Host.NewPrefab(name) : new GameObject(name);
+        var z = New("Zombie");
+        z.tag = "Enemy";
+        if (!prefab) z.SetActive(false);
         z.transform.position = new Vector3(x, 0.5f, 0);
         var rb = z.AddComponent<Rigidbody2D>();
         var col = z.AddComponent<BoxCollider2D>();
         col.size = new Vector2(0.8f, 1f);
-        var tm = new GameObject("Targets") { layer = SightLayer };
+        var tm = New("Targets");
+        tm.layer = SightLayer;
         tm.transform.SetParent(z.transform, false);
         var targets = tm.AddComponent<TargetManager>();
         targets.tran = z.transform;
@@ -187,7 +196,7 @@ public class Stage
         ai.weapons.Add(z.AddComponent<Weapon>());
         ai.weapons[0].myStats.fireInterval = 1;
         ai.itemToDrop.Add(Pickup<PickUpCoin>("Coin"));
-        z.SetActive(true);
+        if (!prefab) z.SetActive(true);
         return ai;
     }
 
