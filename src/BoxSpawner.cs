@@ -1,11 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Chooses what ammo a crate or coffin drops: the weapon whose ammo the player lacks most.
+/// How much ammo a crate or coffin drops, once it has picked the ammo that the player lacks most.
 /// </summary>
 public class BoxSpawner : MonoBehaviour
 {
     public static BoxSpawner instance;
+
+    // The share of the missing ammo that one crate gives back.
+    public float ammoShare = 0.5f;
 
     public void Awake()
     {
@@ -13,31 +16,10 @@ public class BoxSpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// An index below count, weighted by how much of each held weapon's ammo is missing.
+    /// For example, 21 rounds missing give 11; at least one round is always given.
     /// </summary>
-    public int GetAmmoAmount(int count)
+    public int GetAmmoAmount(int missing)
     {
-        DestructablePlayerCharacter player = UIManager.instance.playerController;
-        int n = Mathf.Min(count, player.weapons.Count);
-        float[] missing = new float[n];
-        float total = 0;
-        for (int i = 0; i < n; i++)
-        {
-            WeaponStats stats = player.weapons[i].myStats;
-            float max = stats.maxAmmo * player.myBag.ammoMultiplier;
-            int have = PlayerInfo.instance.inventory.ContainsKey(stats.ammoID) ? PlayerInfo.instance.inventory[stats.ammoID] : 0;
-            missing[i] = Mathf.Max(0, 1f - have / Mathf.Max(1f, max));
-            total += missing[i];
-        }
-        if (total <= 0)
-            return Random.Range(0, Mathf.Max(1, n));
-        float pick = Random.Range(0f, total);
-        for (int i = 0; i < n; i++)
-        {
-            if (pick < missing[i])
-                return i;
-            pick -= missing[i];
-        }
-        return n - 1;
+        return Mathf.Max(1, Mathf.CeilToInt(missing * ammoShare));
     }
 }

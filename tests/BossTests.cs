@@ -27,7 +27,7 @@ public class BossTests : EngineTest
         Assert.True(UIBossHealth.instance.obj.activeSelf);
         Assert.Equal(1, UIBossHealth.instance.healthBar.value);
         Host.Step(5);
-        Assert.Equal(3, Object.FindObjectsOfType<Projectile>().Count(p => p.team == 1));
+        Assert.Equal(3, Object.FindObjectsOfType<Projectile>().Count(p => p.team == 0));
 
         drone.TakeDamage(60);
         Assert.Equal(DestructableCharacterBossDrone.DroneBossState.Retreate, drone.currentBossState);
@@ -85,7 +85,6 @@ public class BossTests : EngineTest
         swamp.flower = Stage.Prefab("Prefabs/Flower", "Flower");
         var flower = swamp.flower.AddComponent<DestructableContainerFlower>();
         flower.myCollider = swamp.flower.AddComponent<BoxCollider2D>();
-        flower.team = 1;
         Host.Wire(flower);
         Host.Step(250);
         Assert.Equal(2, swamp.flowers.Count);

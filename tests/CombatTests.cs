@@ -59,7 +59,7 @@ public class CombatTests : EngineTest
         var s = Stage.Build();
         var near = Stage.Dummy(4);
         var far = Stage.Dummy(7);
-        far.team = 0;
+        far.team = 1;
         Host.Step(1);
         var pistol = s.player.weapons[0].myStats;
         pistol.critChance = 100;
@@ -69,7 +69,7 @@ public class CombatTests : EngineTest
         Assert.Equal(1000 - pistol.damage * pistol.critAmount, near.myStats.health);
         Assert.Equal(1000, far.myStats.health);
 
-        far.team = 1;
+        far.team = 0;
         Host.Step(20);
         pistol.critChance = -1;
         near.blockade = true;

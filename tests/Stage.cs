@@ -3,7 +3,7 @@ using UnityEngine;
 // The bootcamp stage, built in code from the game's real classes as a scene would hold them.
 public class Stage
 {
-    public const int GroundLayer = 8, SightLayer = 9, ProjectileLayer = 10;
+    public const int GroundLayer = 8, SightLayer = 9, ProjectileLayer = 10, PickupLayer = 11;
     public DestructablePlayerCharacter player;
     public UIManager ui;
 
@@ -51,6 +51,7 @@ public class Stage
         // The project's collision matrix: sight circles see bodies only, bullets fly through them.
         Physics2D.IgnoreLayerCollision(SightLayer, SightLayer);
         Physics2D.IgnoreLayerCollision(SightLayer, ProjectileLayer);
+        Physics2D.IgnoreLayerCollision(PickupLayer, ProjectileLayer);
         new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
 
         var bullet = ProjectilePrefab("Bullet");
@@ -145,6 +146,7 @@ public class Stage
         s.player.myTargetManager = targets;
         targets.myDest = s.player;
         Host.Wire(s.player);
+        s.player.team = 1; // the gate opens for team 1 with the key
         s.player.rigidBody = rb;
         s.player.myBoxCollider = col;
         s.player.groundLayer = 1 << GroundLayer;
@@ -152,6 +154,7 @@ public class Stage
         s.player.soundManager = p.AddComponent<UnitSoundManager>();
         s.player.grenade = Prefab("Prefabs/Grenade", "Grenade");
         var grenade = s.player.grenade.AddComponent<Grenade>();
+        grenade.team = 1;
         grenade.myRig = s.player.grenade.AddComponent<Rigidbody2D>();
         grenade.myCol = s.player.grenade.AddComponent<CircleCollider2D>();
         grenade.myCol.radius = 0.2f;
@@ -188,7 +191,6 @@ public class Stage
         ai.myTargetManager = targets;
         targets.myDest = ai;
         Host.Wire(ai);
-        ai.team = 1;
         ai.rigidBody = rb;
         ai.myBoxCollider = col;
         ai.soundManager = z.AddComponent<UnitSoundManager>();
@@ -208,14 +210,25 @@ public class Stage
         go.AddComponent<Rigidbody2D>().isKinematic = true;
         go.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1f);
         var d = go.AddComponent<Destructable>();
-        d.team = 1;
         d.myStats.health = d.myStats.maxHealth = health;
         return d;
+    }
+
+    public static T Crate<T>(float x, float health = 20) where T : DestructableContainer
+    {
+        var go = new GameObject(typeof(T).Name) { tag = "Enemy" };
+        go.transform.position = new Vector3(x, 0.5f, 0);
+        var crate = go.AddComponent<T>();
+        crate.myCollider = go.AddComponent<BoxCollider2D>();
+        crate.blockade = true;
+        crate.myStats.health = crate.myStats.maxHealth = health;
+        return Host.Wire(crate);
     }
 
     public static GameObject Pickup<T>(string name) where T : PickUp
     {
         var go = Prefab("Prefabs/" + name, name);
+        go.layer = PickupLayer;
         var p = go.AddComponent<T>();
         p.rigBody = go.AddComponent<Rigidbody2D>();
         p.groundCollider = go.AddComponent<CircleCollider2D>();
