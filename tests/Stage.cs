@@ -118,7 +118,11 @@ public class Stage
             if (f.FieldType == typeof(GameObject))
             {
                 var icon = Prefab("Prefabs/Icon_" + f.Name, "Icon_" + f.Name);
-                icon.AddComponent<UIMovementItem>();
+                icon.AddComponent<UIMovementItem>().id = f.Name switch
+                {
+                    "pistolAmmo" => "Ammo_Pistol", "assaultAmmo" => "Ammo_Assault", "pulseAmmo" => "Ammo_Pulse",
+                    "shotGunAmmo" => "Ammo_Shotgun", "smgAmmo" => "Ammo_SMG", "launcherAmmo" => "Ammo_Launcher", _ => null,
+                };
                 f.SetValue(movement, icon);
             }
         Host.Wire(movement);
@@ -152,6 +156,7 @@ public class Stage
         s.player.groundLayer = 1 << GroundLayer;
         s.player.myPlayerStats = p.AddComponent<PlayerStat>();
         s.player.soundManager = p.AddComponent<UnitSoundManager>();
+        for (int i = 0; i < 9; i++) s.player.pickUpEffects.Add(new GameObject("PickUpEffect").AddComponent<ParticleSystem>());
         s.player.grenade = Prefab("Prefabs/Grenade", "Grenade");
         var grenade = s.player.grenade.AddComponent<Grenade>();
         grenade.team = 1;
