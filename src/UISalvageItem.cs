@@ -15,7 +15,7 @@ public class UISalvageItem : MonoBehaviour
     {
         amt = count;
         itemName.text = token.name;
-        amount.text = "x" + count;
+        amount.text = "+" + count;
         if (icon)
             icon.sprite = token.icon;
     }

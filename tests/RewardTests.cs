@@ -46,3 +46,101 @@ public class PickupTests : EngineTest
         Assert.Empty(Host.errors);
     }
 }
+
+public class StageEndTests : EngineTest
+{
+    static int XPDropped() => Object.FindObjectsOfType<PickUpXP>().Sum(p => p.amount);
+
+    [Fact]
+    public void XPDropsScaleWithTheEnemysDifficulty()
+    {
+        Stage.Build();
+        Host.Step(1);
+        foreach (var (difficulty, amount) in new[] { (0, 0), (1, 6), (2, 10), (3, 15), (4, 30) })
+        {
+            XPManager.instance.AddXPItem(10, difficulty, Vector3.zero);
+            Assert.Equal(amount, XPDropped());
+            foreach (var p in Object.FindObjectsOfType<PickUpXP>()) ObjectPool.instance.ReturnAnObject(p.gameObject);
+        }
+    }
+
+    [Fact]
+    public void LevellingUpShowsTheMessageInTheStageAndThePanelOnTheEndScreen()
+    {
+        var s = Stage.Build();
+        var end = s.EndScreen();
+        Host.Step(1);
+        PlayerInfo.instance.AddXP(150);
+        Assert.Equal(2, PlayerInfo.instance.level);
+        Host.Step(30);
+        Assert.Equal(1, s.ui.LevelUpText.group.alpha);
+
+        end.SetUp(0, true);
+        Assert.Equal("0/100", end.xpAmount.text);
+        end.ShowMenu(true);
+        Host.Step(250);
+        Assert.True(UILevelUpPanel.instance.panel.activeSelf);
+        Assert.Equal("2", UILevelUpPanel.instance.level.text);
+        Assert.True(GameManager.instance.paused);
+        UILevelUpPanel.instance.OnClickOk();
+        Host.Step(200);
+        Assert.False(GameManager.instance.paused);
+        Assert.Equal("+150", end.xpGained.text);
+        Assert.True(end.nextButyton.activeSelf);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void TheStageEndSavesProgressAndRewardsThenTheEndScreenStarsGoalsAndOpensTheirCrates()
+    {
+        PlayerPrefs.SetInt("Tutorial_Shotgun", 1);
+        var s = Stage.Build();
+        var end = s.EndScreen();
+        Host.Step(2);
+        s.ui.EndLevel();
+        Assert.Equal(1, PlayerInfo.instance.currentLevel);
+        Assert.Equal(1, PlayerPrefs.GetInt("Achievement_Missions"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Leaderboard_missions"));
+        Assert.Contains(AnalyticsManager.instance.events, e => e.StartsWith("CompleteStage"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Level_0_Stage_1_Goal_0"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Level_0_Stage_1_Goal_3"));
+        Assert.Equal(3, end.goalsCompleted);
+        Assert.NotEmpty(end.tokensEarnedBox3);
+        int parts = end.tokens.Sum(t => PlayerInfo.instance.inventory.TryGetValue(t.id, out int n) ? n : 0);
+        Assert.Equal(end.tokensEarned.Values.Sum() + end.tokensEarnedBox2.Values.Sum() + end.tokensEarnedBox3.Values.Sum(), parts);
+
+        Host.Step(200);
+        Assert.True(s.ui.canvasEnd.activeSelf);
+        Assert.True(end.goalItems[0].star.activeSelf);
+        Assert.False(end.goalItems[3].star.activeSelf);
+        for (int box = 0; box < 3; box++)
+        {
+            Assert.True(end.canOpenBox);
+            end.OnClickBox();
+            Host.Step(120);
+        }
+        Assert.Equal(parts, end.items.Sum(i => i.GetComponent<UISalvageItem>().amt));
+        Assert.True(end.nextButyton.activeSelf);
+        s.ui.OnClickNext();
+        Host.Step(1);
+        Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void ProgressOnlyMovesForwardAndTheRatingAndStarterFlagsRiseAtTheirStages()
+    {
+        var s = Stage.Build();
+        s.EndScreen();
+        Host.Step(2);
+        PlayerInfo.instance.currentLevel = 2;
+        PlayerInfo.instance.currentStage = 3;
+        GameManager.instance.levelInfo = Object.Instantiate(GameManager.instance.levelInfo);
+        GameManager.instance.levelInfo.level = 1; GameManager.instance.levelInfo.stage = 11;
+        s.ui.EndLevel();
+        Assert.Equal(2, PlayerInfo.instance.currentLevel);
+        Assert.Equal(3, PlayerInfo.instance.currentStage);
+        Assert.Equal(1, PlayerPrefs.GetInt("NeedRating"));
+        Assert.Equal(0, PlayerPrefs.GetInt("NeedStarter"));
+    }
+}

@@ -14,6 +14,24 @@ public class Stage
         return go;
     }
 
+    public static readonly string[] Tokens = { "Pistol", "Assault", "Shotgun", "SMG", "Pulse", "Launcher" };
+
+    // The end screen, the level-up panel and the goals' HUD, as the stage's canvas holds them.
+    public UIEndGameSalvage EndScreen()
+    {
+        var canvas = ui.gameObject;
+        Host.Wire(canvas.AddComponent<UIGoalKillCount>());
+        Host.Wire(canvas.AddComponent<UIGoalAchievmentPopUp>());
+        Host.Wire(new GameObject("LevelUpPanel").AddComponent<UILevelUpPanel>());
+        new GameObject("MenuSound").AddComponent<MenuSoundManager>();
+        var end = Host.Wire(new GameObject("EndScreen").AddComponent<UIEndGameSalvage>());
+        for (int i = 0; i < 4; i++) end.goalItems.Add(Host.Wire(new GameObject("Goal" + i).AddComponent<UIGoalItem>()));
+        foreach (var t in Tokens) end.tokens.Add(Resources.Load<TokenInfo>("Tokens/Token_" + t));
+        end.item = Prefab("Prefabs/SalvageItem", "SalvageItem");
+        Host.Wire(end.item.AddComponent<UISalvageItem>());
+        return end;
+    }
+
     public static CanvasFade Fade(string name)
     {
         var fade = Host.Wire(new GameObject(name).AddComponent<CanvasFade>());
