@@ -144,3 +144,55 @@ public class StageEndTests : EngineTest
         Assert.Equal(0, PlayerPrefs.GetInt("NeedStarter"));
     }
 }
+
+public class GoalTests : EngineTest
+{
+    [Fact]
+    public void GoalsAreWonAndLostDuringTheStageWithTheKillCounterAndPopupsAndSaved()
+    {
+        var s = Stage.Build();
+        s.EndScreen();
+        var zombie = Stage.Enemy<DestructibleAICharacterBarf>(20);
+        Host.Step(2);
+        var goals = GoalManager.instance.goals;
+        Assert.Equal(new[] { Goal.GoalType.completeLevel, Goal.GoalType.noLivesLost, Goal.GoalType.noDamageTaken, Goal.GoalType.killAll }, goals.Select(g => g.goalType));
+        Assert.Equal("0/1", UIGoalKillCount.instance.number.text);
+
+        zombie.TakeDamage(100);
+        Assert.Equal("1/1", UIGoalKillCount.instance.number.text);
+        Assert.True(goals[3].complete);
+        Assert.Equal(LanguageManager.instance.GetText("GoalKillAll"), UIGoalAchievmentPopUp.instance.achtText.text);
+
+        Host.Step(200);
+        s.player.TakeDamage(1, false);
+        Assert.True(goals[2].failed);
+        Assert.True(UIGoalAchievmentPopUp.instance.failStar.activeSelf);
+        Assert.Equal(LanguageManager.instance.GetText("GoalNoHit"), UIGoalAchievmentPopUp.instance.achtText.text);
+        s.player.TakeDamage(10000, false);
+        Assert.True(goals[1].failed);
+        Host.Step(150);
+
+        s.ui.EndLevel();
+        Assert.True(goals[0].complete);
+        Assert.False(goals[1].complete || goals[2].complete);
+        Assert.Equal(new[] { true, false, false, true }, Enumerable.Range(0, 4).Select(i => PlayerInfo.instance.GoalComplete("Level_0_Stage_1", i)));
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void AGoalAwardedBeforeIsNotEarnedAgainAndOnlyTheCompleteOneCountsForCrates()
+    {
+        PlayerPrefs.SetInt("Level_0_Stage_1_Goal_0", 1);
+        PlayerPrefs.SetInt("Level_0_Stage_1_Goal_1", 1);
+        var s = Stage.Build();
+        var end = s.EndScreen();
+        Host.Step(2);
+        GoalManager.instance.GoalComplete();
+        Assert.All(GoalManager.instance.goals.Take(2), g => Assert.False(g.EarnedThisTime()));
+        Assert.True(GoalManager.instance.goals[2].EarnedThisTime());
+        end.SetUpGoals();
+        Assert.Equal(2, end.goalsCompleted); // the old complete goal and the new no-damage one
+        Assert.Single(end.itemsToAnimate);
+        Assert.True(end.goalItems[1].star.activeSelf);
+    }
+}
