@@ -49,6 +49,9 @@ public class UIResupplyItem : MonoBehaviour
         {
             if (supplyType == SupplyType.ammo ? key != gunID : !key.Contains("Wep_") || key.Contains("Knife") || key.Contains("Grenade"))
                 continue;
+            // On the ready menu each gun has its own row: the all-ammo row does not charge for it again.
+            if (supplyType == SupplyType.allAmmo && UILevelReadyMenu.instance && UILevelReadyMenu.instance.resupplyItems.Exists(u => u && u.supplyType == SupplyType.ammo && u.gunID == key))
+                continue;
             guns.Add(Resources.Load<WeaponInfo>("Weapons/" + key));
         }
         return guns;

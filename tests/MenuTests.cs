@@ -1,0 +1,160 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The menu scene's parts, built in code from the game's real classes.
+public abstract class MenuTest : EngineTest
+{
+    protected MenuTest()
+    {
+        new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
+        var managers = new GameObject("Managers");
+        managers.AddComponent<MenuSoundManager>();
+        managers.AddComponent<LanguageManager>();
+        managers.AddComponent<AnalyticsManager>();
+        managers.AddComponent<MusicManager>();
+    }
+
+    // The weapon shop with its upgrade badges; each gun kind has three levels on offer.
+    protected static WeaponInfoMenu Shop()
+    {
+        Ui<UIWeaponUpgrade>();
+        Ui<UIBagMenu>();
+        var shop = Ui<WeaponInfoMenu>();
+        foreach (var (list, kind) in new[] { (shop.pistols, "Pistol"), (shop.rifles, "Assault"), (shop.shotguns, "Shotgun"), (shop.smgs, "SMG"), (shop.pulses, "Pulse"), (shop.launchers, "Launcher") })
+        {
+            shop.weaponNames.Add(kind);
+            shop.weaponButtons.Add(new GameObject(kind + "Button"));
+            for (int tier = 0; tier < 3; tier++)
+            {
+                var gun = Stage.Prefab("Prefabs/Wep_" + kind + "_" + tier, kind + tier);
+                gun.AddComponent<Weapon>().myStats.SetWeaponStats(Resources.Load<WeaponInfo>("Weapons/Wep_" + kind + "_" + tier).myStats);
+                list.Add(gun);
+            }
+            shop.ammoInfoIcons.Add(new Sprite());
+            shop.ammoIcon.Add(new Sprite());
+        }
+        shop.alreadyUp.AddComponent<UnityEngine.UI.Image>();
+        return shop;
+    }
+
+    protected static T Ui<T>(string name = null) where T : Component => Host.Wire(new GameObject(name ?? typeof(T).Name).AddComponent<T>());
+}
+
+public class MapTests : MenuTest
+{
+    [Fact]
+    public void TheMapShowsAreasByProgressOpensStagesByProgressAndLevelZeroLoadsDirectly()
+    {
+        var map = Ui<MapController>();
+        for (int i = 0; i < 5; i++) { map.mapAreas.Add(Ui<MapArea>("Area" + i)); map.mapAreas[i].gameObject.SetActive(false); map.levelNames.Add(new Sprite()); }
+        for (int i = 0; i < 11; i++) map.levelButtons.Add(Ui<LevelButton>("Stage" + (i + 1)));
+        var stars = Ui<UIStarCount>();
+        PlayerInfo.instance.currentLevel = 2;
+        PlayerInfo.instance.currentStage = 4;
+        PlayerPrefs.SetInt("Level_1_Stage_3_Goal_2", 1);
+        map.SetUp();
+        Host.Step(30);
+        Assert.Equal(new[] { true, true, true, false, false }, map.mapAreas.Select(a => a.gameObject.activeSelf));
+        Assert.True(map.mapAreas[2].positionIcon.gameObject.activeSelf);
+
+        map.OnClickLevel(2);
+        Assert.Equal(4, map.levelButtons.Count(b => b.open));
+        Assert.True(map.levelButtons[4].lockIcon.activeSelf);
+        Assert.Equal("1", stars.count.text);
+        map.OnClickLevel(1);
+        Assert.All(map.levelButtons, b => Assert.True(b.open));
+
+        map.OnClickLevel(0);
+        Host.Step(1);
+        Assert.Equal("Level_0_Stage_1", PlayerPrefs.GetString("SceneToLoad"));
+        Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
+    }
+}
+
+public class StageStartTests : MenuTest
+{
+    static UILevelReadyMenu ReadyMenu()
+    {
+        var ready = Ui<UILevelReadyMenu>();
+        foreach (var type in new[] { UIResupplyItem.SupplyType.allAmmo, UIResupplyItem.SupplyType.grenade })
+        {
+            ready.resupplyItems.Add(Ui<UIResupplyItem>(type.ToString()));
+            ready.resupplyItems.Last().supplyType = type;
+        }
+        ready.itemObject = Host.NewPrefab("GunSupply");
+        Host.Wire(ready.itemObject.AddComponent<UIResupplyItem>()).supplyType = UIResupplyItem.SupplyType.ammo;
+        for (int i = 0; i < 4; i++) ready.goalItems.Add(Ui<UIGoalItem>("Goal" + i));
+        ready.menu.SetActive(false);
+        return ready;
+    }
+
+    [Fact]
+    public void NoLivesWarnsElseTheReadyMenuPricesTheResupplyShowsGoalsBuysAndContinues()
+    {
+        var map = Ui<MapController>();
+        for (int i = 0; i < 2; i++) map.levelNames.Add(new Sprite());
+        var ready = ReadyMenu();
+        Shop();
+        PlayerInfo.instance.lives = 0;
+        map.OnClickLevel(1);
+        map.OnClickStage(3);
+        Assert.True(map.livesWarning.activeSelf);
+        Assert.False(ready.menu.activeSelf);
+
+        PlayerInfo.instance.lives = 3;
+        PlayerInfo.instance.inventory["Ammo_Pistol"] = 10;
+        PlayerInfo.instance.grenades = 1;
+        PlayerPrefs.SetInt("Level_1_Stage_3_Goal_1", 1);
+        map.OnClickStage(3);
+        Assert.True(ready.menu.activeSelf);
+        int grenadeCost = (PlayerInfo.instance.myBag.grenadeCount - 1) * ready.resupplyItems[1].grenadeCost;
+        Assert.Equal(20 + grenadeCost, ready.totalPrice);
+        Assert.Equal(new[] { false, true, false, false }, ready.goalItems.Select(g => g.star.activeSelf));
+
+        PlayerInfo.instance.AddGold(ready.totalPrice - 1 - PlayerInfo.instance.gold);
+        ready.OnClickBuy();
+        Assert.True(ready.goldWarnding.activeSelf);
+        Assert.Equal(10, PlayerInfo.instance.inventory["Ammo_Pistol"]);
+        PlayerInfo.instance.AddGold(1);
+        ready.OnClickBuy();
+        Assert.Equal(0, PlayerInfo.instance.gold);
+        Assert.Equal(30, PlayerInfo.instance.inventory["Ammo_Pistol"]);
+        Assert.Equal(PlayerInfo.instance.myBag.grenadeCount, PlayerInfo.instance.grenades);
+        Assert.Equal(0, ready.totalPrice);
+
+        ready.OnClickContinue();
+        Host.Step(1);
+        Assert.Equal("Level_1_Stage_3", PlayerPrefs.GetString("SceneToLoad"));
+        Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void TheLoadingSceneLoadsTheStageMakesItActiveAndUnloadsItself()
+    {
+        bool built = false;
+        Host.RegisterScene("Level_1_Stage_3", () => { built = true; new GameObject("Stage"); });
+        Host.RegisterScene("LoadingScene", () =>
+        {
+            var go = new GameObject("Loading");
+            go.SetActive(false);
+            var loading = Host.Wire(go.AddComponent<UILoading>());
+            loading.isLoading = true;
+            loading.loaadingImages.Add(new Sprite());
+            loading.hintMessage.Add(new Sprite());
+            go.SetActive(true);
+        });
+        PlayerPrefs.SetString("SceneToLoad", "Level_1_Stage_3");
+        SceneManager.LoadScene("LoadingScene");
+        Host.Step(60);
+        Assert.True(Object.FindObjectsOfType<UILoading>().Single().isLoading);
+        Host.Step(250);
+        Assert.True(built);
+        Assert.Equal("Level_1_Stage_3", SceneManager.GetActiveScene().name);
+        Assert.Empty(Object.FindObjectsOfType<UILoading>());
+        Assert.Equal("Level_1_Stage_3", MusicManager.instance.currentSceneName);
+        Assert.Empty(Host.errors);
+    }
+}
