@@ -27,8 +27,9 @@ public class UIIAP : MonoBehaviour {
 		menu.SetActive (false);
 	}
 
+	// Dake costs real money: the store grants it once the purchase is paid.
 	public void OnClickBuy(int num){
-		PurchaseSuccess (num);
+		PurchaseManager.instance.BuyItem (iaps [num].id);
 	}
 
 	public void PurchaseSuccess(int num){

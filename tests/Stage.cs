@@ -22,8 +22,14 @@ public class Stage
         var canvas = ui.gameObject;
         Host.Wire(canvas.AddComponent<UIGoalKillCount>());
         Host.Wire(canvas.AddComponent<UIGoalAchievmentPopUp>());
-        Host.Wire(new GameObject("LevelUpPanel").AddComponent<UILevelUpPanel>());
         new GameObject("MenuSound").AddComponent<MenuSoundManager>();
+        return Salvage();
+    }
+
+    // The salvage screen, on a stage's end and on the store's parts.
+    public static UIEndGameSalvage Salvage()
+    {
+        Host.Wire(new GameObject("LevelUpPanel").AddComponent<UILevelUpPanel>());
         var end = Host.Wire(new GameObject("EndScreen").AddComponent<UIEndGameSalvage>());
         for (int i = 0; i < 4; i++) end.goalItems.Add(Host.Wire(new GameObject("Goal" + i).AddComponent<UIGoalItem>()));
         foreach (var t in Tokens) end.tokens.Add(Resources.Load<TokenInfo>("Tokens/Token_" + t));
