@@ -158,3 +158,139 @@ public class StageStartTests : MenuTest
         Assert.Empty(Host.errors);
     }
 }
+
+public class ShopAndSettingsTests : MenuTest
+{
+    [Fact]
+    public void TheWeaponShopShowsAWeaponBuysItsUpgradeAndAmmoAndRefusesWhenShort()
+    {
+        var shop = Shop();
+        Host.Step(1);
+        Assert.False(shop.weaponButtons[0].activeSelf);
+        Assert.True(shop.bagIcon.activeSelf);
+        PlayerInfo.instance.AddGold(1200);
+        shop.CheckWeapons();
+        Assert.True(shop.weaponButtons[0].activeSelf);
+        Assert.All(shop.storeIcons, i => Assert.True(i.activeSelf));
+
+        shop.OpenShop();
+        Assert.Equal("1200", shop.coinText.text);
+        shop.OnClickWeapon(0);
+        Assert.Equal("500", shop.cost.text);
+        Assert.Same(shop.notEquipped, shop.weaponEquip.sprite);
+        shop.OnClickBuy();
+        Assert.Equal(700, PlayerInfo.instance.gold);
+        Assert.Equal(0, PlayerPrefs.GetInt("Weapon_0_Level"));
+        Assert.Equal("1000", shop.cost.text);
+        shop.OnClickBuy();
+        Assert.Equal(700, PlayerInfo.instance.gold);
+        Assert.Equal(0, PlayerPrefs.GetInt("Weapon_0_Level"));
+
+        shop.OnClickToggleShop();
+        Assert.True(shop.ammoInfoPanel.activeSelf);
+        shop.OnClickBuy();
+        Assert.Equal(670, PlayerInfo.instance.gold);
+        Assert.Equal("Current Ammo: 30", shop.ammoCount.text);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void SettingsAreShownSavedAndAppliedAndResetAndTheTestButtonsGive()
+    {
+        var settings = Ui<SettingsMenu>();
+        settings.diffToggles = new[] { Ui<UnityEngine.UI.Toggle>(), Ui<UnityEngine.UI.Toggle>() };
+        settings.hbar = new[] { Ui<UnityEngine.UI.Toggle>(), Ui<UnityEngine.UI.Toggle>() };
+        settings.ShowMenu();
+        Assert.True(settings.hbar[1].isOn);
+        Assert.Equal(1, settings.soundFX.value);
+        Assert.Equal("RIGHT", settings.controll.text);
+        Assert.Equal("QUALITY: HIGH", settings.quality.text);
+
+        settings.soundFX.value = 0.25f;
+        settings.SetSoundFX();
+        settings.gameMusic.value = 0.5f;
+        settings.SetMusic();
+        settings.OnToogleDifficulty(1);
+        settings.OnToggleHealthBars(0);
+        settings.OnClickToggleControll();
+        settings.ToggleQuality();
+        Assert.Equal("LEFT", settings.controll.text);
+        Assert.Equal("QUALITY: LOW", settings.quality.text);
+        Assert.Equal(0.25f, PlayerPrefs.GetFloat("SFX"));
+        var sound = new GameObject("Unit").AddComponent<UnitSoundManager>();
+        sound.PlayUnitSound(UnitSoundManager.UnitSoundType.weapon);
+        Assert.Equal(0.25f, sound.volume);
+        settings.ShowMenu();
+        Assert.True(settings.diffToggles[1].isOn && settings.hbar[0].isOn);
+
+        var p = PlayerInfo.instance;
+        settings.OnClickAddCoins();
+        settings.OnClickAddDake();
+        settings.AddPistolAmmo();
+        settings.OnClickFBlife();
+        settings.OnClickLevels();
+        Assert.Equal((300, 300, 50, 1, 4, 11), (p.gold, p.dake, p.inventory["Ammo_Pistol"], p.fbLife, p.currentLevel, p.currentStage));
+        settings.OnClickIncreaseLevel();
+        Assert.Equal(2, p.level);
+        Assert.True(p.inventory.ContainsKey("Wep_Launcher_1"));
+        Assert.False(p.inventory.ContainsKey("Wep_Pistol_0"));
+        Assert.Equal(Mathf.CeilToInt(Resources.Load<WeaponInfo>("Weapons/Wep_Launcher_1").myStats.maxAmmo * p.myBag.ammoMultiplier), p.inventory["Ammo_Launcher"]);
+
+        settings.Reset();
+        Assert.True(Application.quitRequested);
+        Assert.Equal(1, PlayerPrefs.GetInt("Reset"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Difficulty"));
+        Assert.Equal(1, settings.soundFX.value);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void AChosenLanguageIsSavedSelectedAndItsTextsShown()
+    {
+        var choice = Ui<UILanguageSettings>();
+        foreach (var language in new[] { "English", "Spanish" })
+        {
+            choice.languages.Add(Ui<UILanguageName>(language));
+            choice.languages.Last().language = language;
+            choice.languages.Last().selectedColor = Color.white;
+        }
+        var setup = Ui<UILanguageSetup>();
+        setup.textItems.Add(new UITextLanguageItem { text = Ui<UnityEngine.UI.Text>(), ID = "GoalNoHit" });
+        choice.languages[1].OnClickSelected();
+        Host.Step(1);
+        Assert.Equal("Spanish", PlayerPrefs.GetString("Language"));
+        Assert.Equal(Color.white, choice.languages[1].buttonText.color);
+        Assert.NotEqual(Color.white, choice.languages[0].buttonText.color);
+        Assert.Equal("No recibas daño", setup.textItems[0].text.text);
+    }
+
+    [Fact]
+    public void TheRatingPromptShowsOnceTheMoneyShowsAndFacebookIsNeverLoggedIn()
+    {
+        PlayerPrefs.SetInt("NeedRating", 1);
+        var menu = Ui<MainMenuController>();
+        menu.rateGame = Ui<UIRateGame>();
+        menu.rateGame.menu.SetActive(false);
+        menu.lifeIcons.Add(Ui<UILifeIcon>());
+        var money = Ui<UIMoney>();
+        var fb = Ui<FBholder>();
+        PlayerInfo.instance.AddGold(12345);
+        Host.Step(1);
+        Assert.True(menu.rateGame.menu.activeSelf);
+        Assert.Equal("12,345", money.gold.text);
+        menu.rateGame.OnClickRate();
+        Assert.Contains(Application.openedURLs, u => u.Contains("details?id="));
+        PlayerPrefs.SetInt("NeedRating", 1);
+        menu.Start();
+        Assert.False(menu.rateGame.menu.activeSelf);
+
+        fb.OnClickFacebook();
+        Assert.Equal("not logged in", fb.lastError);
+        fb.QueryScores();
+        Assert.NotEmpty(fb.lastError);
+        PlayerInfo.instance.lives = 0;
+        Host.Step(1);
+        Assert.True(menu.lifeIcons[0].lifeBackGround.enabled);
+        Assert.Empty(Host.errors);
+    }
+}
