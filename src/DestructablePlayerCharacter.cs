@@ -214,7 +214,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
             // Standing still on ground freezes the body fully so it does not slide down slopes; in
             // the air only rotation is frozen so gravity still applies.
             RaycastHit2D hitGround = Physics2D.Raycast(transform.position + Vector3.up, Vector2.down, 2f, groundLayer);
-            if (hitGround)
+            if (hitGround && !falling)
                 rigidBody.constraints = RigidbodyConstraints2D.FreezeAll;
             else
                 rigidBody.constraints = RigidbodyConstraints2D.FreezeRotation;

@@ -23,6 +23,12 @@ public class StageTests : EngineTest
         s.ui.OnClickJump();
         Host.Step(10);
         Assert.True(s.player.transform.position.y > 0.8f);
+
+        Input.ReleaseAll();
+        Host.Step(150);
+        Input.SetKey(KeyCode.V, true); // standing still
+        Host.Step(10);
+        Assert.True(s.player.transform.position.y > 0.8f);
         Assert.Empty(Host.errors);
     }
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 
-// The bootcamp stage, built in code from the game's real classes as a scene would hold them.
+// The host's part: a stage built in code from the game's real classes as a scene would hold them,
+// with the project's layer collision matrix. The start and the tests build their scenes with it.
 public class Stage
 {
     public const int GroundLayer = 8, SightLayer = 9, ProjectileLayer = 10, PickupLayer = 11;
@@ -71,12 +72,13 @@ public class Stage
     public static Stage Build()
     {
         var s = new Stage();
-        SceneManagerLoad("Level_0_Stage_1");
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Level_0_Stage_1")
+            SceneManagerLoad("Level_0_Stage_1");
         // The project's collision matrix: sight circles see bodies only, bullets fly through them.
         Physics2D.IgnoreLayerCollision(SightLayer, SightLayer);
         Physics2D.IgnoreLayerCollision(SightLayer, ProjectileLayer);
         Physics2D.IgnoreLayerCollision(PickupLayer, ProjectileLayer);
-        new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
+        if (!PlayerInfo.instance) new GameObject("PlayerInfo").AddComponent<PlayerInfo>();
 
         var bullet = ProjectilePrefab("Bullet");
         var rocket = ProjectilePrefab("Rocket");
