@@ -16,19 +16,16 @@ public class UIResupplyItem : MonoBehaviour
     public int ammoCost = 1;
     public Text cost;
 
-    int missing;
-
     public void SetUp()
     {
         PlayerInfo p = PlayerInfo.instance;
         if (supplyType == SupplyType.grenade)
         {
-            missing = Mathf.Max(0, p.myBag.grenadeCount - p.grenades);
-            totalCost = missing * grenadeCost;
+            totalCost = Mathf.Max(0, p.myBag.grenadeCount - p.grenades) * grenadeCost;
         }
         else
         {
-            missing = 0;
+            int missing = 0;
             foreach (WeaponInfo info in Guns())
             {
                 int max = Mathf.CeilToInt(info.myStats.maxAmmo * p.myBag.ammoMultiplier);
