@@ -1,7 +1,8 @@
 // The host's part: it plays the Unity player for the game. It starts where the game starts (the
 // splash and PlayerInfo); the bootcamp's scene is built in code when the splash loads it. Each line
-// of standard input names the keys to hold (e.g. "D L") and, optionally, how many frames to hold
-// them ("D L 50"); after each line it prints what the HUD shows.
+// of standard input names the keys to hold (e.g. "D L", "1" is the 1 key) and, optionally, how many
+// frames to hold them ("D L *50"); the keys are released for a frame between lines, and after each
+// line it prints what the HUD shows.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -53,8 +54,8 @@ static class Program
         var ui = stage.ui;
         float health = (ui.healthBar.fillAmount - ui.min) / (ui.max - ui.min) * 100;
         var p = stage.player.transform.position;
-        Console.WriteLine($"health {health:0}%  ammo {ui.ammoCount.text}{ui.ammoTotal.text}  grenades {ui.grenadeCount.text}{ui.grenadeTotal.text}" +
-            $"  packs {stage.player.healthPack}  coins {PlayerInfo.instance.gold}  kills {UIGoalKillCount.instance.number.text}" +
+        Console.WriteLine($"health {health:0}%  gun {stage.player.weapons[stage.player.currentWeapon].myStats.weaponID}  ammo {ui.ammoCount.text}{ui.ammoTotal.text}  grenades {ui.grenadeCount.text}{ui.grenadeTotal.text}" +
+            $"  packs {stage.player.healthPack}  coins {ui.coinCount.text}  kills {UIGoalKillCount.instance.number.text}" +
             $"  player at ({p.x:0.0}, {p.y:0.0}), highest {peak:0.0}{(ui.gameOver ? "  STAGE COMPLETE" : "")}");
     }
 
@@ -78,9 +79,9 @@ static class Program
         while ((line = Console.ReadLine()) != null)
         {
             var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            int frames = words.Length > 0 && int.TryParse(words[^1], out int n) ? n : 30;
-            foreach (var w in words.Where(w => !int.TryParse(w, out _)))
-                if (Enum.TryParse(w == "1" ? "Alpha1" : w, true, out KeyCode k)) Input.SetKey(k, true);
+            int frames = words.Length > 0 && words[^1].StartsWith('*') && int.TryParse(words[^1][1..], out int n) ? n : 30;
+            foreach (var w in words.Where(w => !w.StartsWith('*')))
+                if (Enum.TryParse(char.IsDigit(w[0]) ? "Alpha" + w : w, true, out KeyCode k)) Input.SetKey(k, true);
             float peak = float.MinValue;
             for (int i = 0; i < frames; i++)
             {
@@ -88,6 +89,7 @@ static class Program
                 peak = Math.Max(peak, stage.player.transform.position.y);
             }
             Input.ReleaseAll();
+            Host.Step();
             PrintHud(peak);
             foreach (var e in Host.errors) Console.WriteLine("error: " + e.Message);
             Host.errors.Clear();

@@ -128,6 +128,7 @@ public class Stage
 
         var canvas = new GameObject("GameCanvas");
         s.ui = Host.Wire(canvas.AddComponent<UIManager>());
+        s.ui.coinCount.text = "0"; // the scene's label
         foreach (var name in new[] { "checkpoint", "myFade", "LevelUpText" })
             typeof(UIManager).GetField(name).SetValue(s.ui, Fade(name));
         for (int i = 0; i < 11; i++) s.ui.healthSprites.Add(new Sprite());
@@ -268,6 +269,7 @@ public class Stage
         p.trigger.isTrigger = true;
         p.fadeSpeed = 2;
         Host.Wire(p);
+        typeof(T).GetField("target")?.SetValue(p, null); // unassigned, as in a prefab: the game aims it at the player
         return go;
     }
 

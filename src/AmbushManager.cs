@@ -25,10 +25,11 @@ public class AmbushManager : MonoBehaviour
         }
     }
 
+    // The zombies start at the given place, one unit apart.
     public void ForceAmbushAtLocation(AmbushInfo info, Vector3 position)
     {
         for (int i = 0; i < info.numberOfZombies; i++)
-            Spawn(position + new Vector3(info.ambushStartPoint + i, 0, 0));
+            Spawn(position + new Vector3(i, 0, 0));
     }
 
     void Spawn(Vector3 position)

@@ -153,6 +153,7 @@ public class DestructableAICharacter : DestructableCharacter
         {
             ReturnHealthBar();
             XPManager.instance.AddXPItem(myStats.xp, PlayerInfo.instance.GetDifficulty(myStats.level), transform.position + Vector3.up);
+            TokenManager.instance.DropToken(transform.position + Vector3.up);
             if (GoalManager.instance)
                 GoalManager.instance.GoalKill();
             if (myTargetManager)

@@ -70,9 +70,6 @@ public class DestructablePlayerCharacter : DestructableCharacter
 
     public void Start()
     {
-        GameManager.OnStop += OnStop;
-        GameManager.OnStart += OnStart;
-
         player = this;
 
         GetWeapons();
@@ -254,7 +251,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
         transform.position = lastcheckPoint;
         myAnim.SetTrigger("Respawn");
         isDead = false;
-        myStats.health = PlayerInfo.instance.maxHealth;
+        myStats.health = PlayerInfo.instance.currentHealth = PlayerInfo.instance.maxHealth;
         myStats.maxHealth = PlayerInfo.instance.maxHealth;
         UIManager.instance.SetHealth(myStats.health / myStats.maxHealth);
         UpdateAmmoAmmount();
@@ -653,7 +650,8 @@ public class DestructablePlayerCharacter : DestructableCharacter
 
     public virtual void AddCoin(int amt)
     {
-        PlayerInfo.instance.AddGold(amt);
+        UISalvage.instance.coinsCollected += amt;
+        UIManager.instance.SetCoinAmount(UISalvage.instance.coinsCollected);
     }
    
     private void LateUpdate()
@@ -880,7 +878,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
 
         healthPack--;
 
-        myStats.health = myStats.maxHealth;
+        myStats.health = PlayerInfo.instance.currentHealth = myStats.maxHealth;
         UIManager.instance.SetHealth(1f);
         UIManager.instance.SetHealthPacks(healthPack);
     }

@@ -48,10 +48,11 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The player comes back at its last safe spot after a short delay.
+    /// A death spends a life; the player comes back at its last safe spot after a short delay.
     /// </summary>
     public void PlayerDied()
     {
+        PlayerInfo.instance.RemoveLife();
         StartCoroutine(DoContinue());
     }
 

@@ -348,6 +348,16 @@ public class PlayerInfo : MonoBehaviour
         }
     }
 
+    // A death on a stage spends a regular life first, else the Facebook life.
+    public void RemoveLife()
+    {
+        if (lives > 0)
+            lives--;
+        else
+            fbLife = Mathf.Max(0, fbLife - 1);
+        SavePlayerData(false);
+    }
+
     //=============================buff
 
     // The store's day boost lasts that many days of real time.

@@ -26,6 +26,7 @@ public class EnemyTests : EngineTest
         Assert.True(barf.transform.position.x < 6);
         Assert.True(s.player.myStats.health < s.player.myStats.maxHealth);
 
+        TokenManager.instance.chanceToDrop = TokenManager.instance.chanceToDropMax = 1;
         Input.SetKey(KeyCode.L, true);
         Host.Step(80);
         Input.ReleaseAll();
@@ -36,6 +37,7 @@ public class EnemyTests : EngineTest
         Assert.InRange(coins.Length, 3, 4);
         Assert.All(coins, c => Assert.Equal(Mathf.CeilToInt(9f / coins.Length), c.amount));
         Assert.NotEmpty(Object.FindObjectsOfType<PickUpXP>());
+        Assert.Single(Object.FindObjectsOfType<PickUpToken>());
         Assert.Empty(Host.errors);
     }
 }

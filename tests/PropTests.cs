@@ -39,7 +39,7 @@ public class ContainerTests : EngineTest
         Assert.Equal("Ammo_Shotgun", drop.id);
         Assert.Equal(6, drop.amount); // half of the 12 missing
         Assert.True(coffin.isDead);
-        Assert.Contains(Object.FindObjectsOfType<DestructibleAICharacterBarf>(), z => z.startActive);
+        Assert.Contains(Object.FindObjectsOfType<DestructibleAICharacterBarf>(), z => z.startActive && z.transform.position.x < 8);
         Assert.Empty(Host.errors);
 
         ad.TakeDamage(100);

@@ -28,13 +28,18 @@ public class PickupTests : EngineTest
         var lost = Drop<PickUpCoin>("Lost", -8, 5);
         lost.decay = 2;
         lost.StartUp(lost.transform.position);
+        var near = Drop<PickUpCoin>("Near", -2.5f, 2);
+        Host.Step(60);
+        Assert.True(near.collected); // drawn to the player
         Input.SetKey(KeyCode.D, true);
         Host.Step(30);
         Input.ReleaseAll();
         Assert.All(pickups, p => Assert.True(p.collected));
         Assert.True(lost.canGroup.color.a < 1);
         Host.Step(120);
-        Assert.Equal(gold + 5, PlayerInfo.instance.gold);
+        Assert.Equal(gold, PlayerInfo.instance.gold); // coins reach the gold at the stage's end
+        Assert.Equal("7", s.ui.coinCount.text);
+        Assert.Equal(7, UISalvage.instance.coinsCollected);
         Assert.Equal("25", s.ui.ammoCount.text);
         Assert.Equal(dake + 3, PlayerInfo.instance.dake);
         Assert.Equal(1, s.player.healthPack);
@@ -97,7 +102,12 @@ public class StageEndTests : EngineTest
         var s = Stage.Build();
         var end = s.EndScreen();
         Host.Step(2);
+        s.player.AddCoin(12);
+        int gold = PlayerInfo.instance.gold;
         s.ui.EndLevel();
+        Assert.Equal(gold + 12, PlayerInfo.instance.gold);
+        Assert.Equal(12, PlayerPrefs.GetInt("Achievement_Gold"));
+        Assert.Equal(12, PlayerPrefs.GetInt("Leaderboard_gold"));
         Assert.Equal(1, PlayerInfo.instance.currentLevel);
         Assert.Equal(1, PlayerPrefs.GetInt("Achievement_Missions"));
         Assert.Equal(1, PlayerPrefs.GetInt("Leaderboard_missions"));

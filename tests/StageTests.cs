@@ -95,11 +95,14 @@ public class HudAndCheckpointTests : EngineTest
         Host.Step(10);
         Input.ReleaseAll();
         s.player.invTimer = 0;
+        int lives = PlayerInfo.instance.lives;
         s.player.TakeDamage(10000, false);
         Assert.True(s.player.isDead);
+        Assert.Equal(lives - 1, PlayerPrefs.GetInt("Lives"));
         Host.Step(120);
         Assert.False(s.player.isDead);
         Assert.Equal(s.player.myStats.maxHealth, s.player.myStats.health);
+        Assert.Equal(s.player.myStats.health, PlayerInfo.instance.currentHealth);
         Assert.True(s.player.transform.position.x > spot.x);
         s.player.TakeDamage(50, false);
         Assert.Equal(s.player.myStats.maxHealth, s.player.myStats.health);
@@ -109,8 +112,25 @@ public class HudAndCheckpointTests : EngineTest
         s.player.AddHealthPack(1);
         s.player.TakeHealthPack();
         Assert.Equal(s.player.myStats.maxHealth, s.player.myStats.health);
+        Assert.Equal(s.player.myStats.health, PlayerInfo.instance.currentHealth);
         Assert.Equal(0, s.player.healthPack);
         Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void ADeathSpendsARegularLifeFirstThenTheFacebookLifeAndNoneBelowZero()
+    {
+        var s = Stage.Build();
+        Host.Step(2);
+        PlayerInfo.instance.lives = 1;
+        PlayerInfo.instance.fbLife = 1;
+        foreach (var (lives, fbLife) in new[] { (0, 1), (0, 0), (0, 0) })
+        {
+            s.player.invTimer = 0;
+            s.player.TakeDamage(10000, false);
+            Assert.Equal((lives, fbLife), (PlayerInfo.instance.lives, PlayerInfo.instance.fbLife));
+            Host.Step(120);
+        }
     }
 
     [Fact]
@@ -120,17 +140,22 @@ public class HudAndCheckpointTests : EngineTest
         var zombie = Stage.Enemy<DestructibleAICharacterBarf>(5);
         GameManager.instance.pauseMenu = new GameObject("PauseMenu");
         Host.Step(10);
-        Input.SetKey(KeyCode.Escape, true);
+        Input.SetKey(KeyCode.V, true);
+        Host.Step(3);
+        Input.SetKey(KeyCode.Escape, true); // mid-jump
         Host.Step(1);
         Input.ReleaseAll();
         Assert.True(GameManager.instance.paused);
         Assert.True(GameManager.instance.pauseMenu.activeSelf);
         var at = zombie.transform.position;
+        float y = s.player.transform.position.y;
         Host.Step(30);
         Assert.Equal(at, zombie.transform.position);
         Input.SetKey(KeyCode.Escape, true);
         Host.Step(1);
         Input.ReleaseAll();
+        Host.Step(2);
+        Assert.True(s.player.transform.position.y > y + 0.2f); // still rising
         Host.Step(30);
         Assert.False(GameManager.instance.paused);
         Assert.True(zombie.transform.position.x < at.x);
