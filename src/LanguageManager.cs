@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The game's texts in the chosen language (the saved "Language", English by default), read from
-/// Resources/Languages/<language>.json.
+/// the text asset Resources/Languages/<language>; a language without one shows the keys.
 /// </summary>
 public class LanguageManager : MonoBehaviour
 {
@@ -23,8 +23,8 @@ public class LanguageManager : MonoBehaviour
     public void Load(string newLanguage)
     {
         language = newLanguage;
-        string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "Languages", language + ".json");
-        texts = System.IO.File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(file)) : new Dictionary<string, string>();
+        TextAsset asset = Resources.Load<TextAsset>("Languages/" + language);
+        texts = asset ? JsonSerializer.Deserialize<Dictionary<string, string>>(asset.text) : new Dictionary<string, string>();
     }
 
     public string GetText(string id)

@@ -11,6 +11,7 @@ public class LevelButton : MonoBehaviour
     public Text label;
     public GameObject lockIcon;
     public Animator myAnim;
+    public Button button;
 
     public void SetUp(int levelNumber, string title, int stars, bool isOpen, bool animateLock)
     {
@@ -19,11 +20,13 @@ public class LevelButton : MonoBehaviour
         if (label && title.Length > 0)
             label.text = title;
         lockIcon.SetActive(!open);
+        button.interactable = open;
     }
 
     public void DoLockanimation()
     {
         open = false;
+        button.interactable = false;
         lockIcon.SetActive(true);
         myAnim.SetTrigger("Lock");
     }

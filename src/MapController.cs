@@ -160,6 +160,6 @@ public class MapController : MonoBehaviour
             livesWarning.SetActive(true);
             return;
         }
-        UILevelReadyMenu.instance.SetUp("Level_" + levelSelected.ToString() + "_Stage_" + stage.ToString(), levelSelected, stage);
+        UILevelReadyMenu.instance.SetUp("Level_" + levelSelected.ToString() + "_Stage_" + stage.ToString(), stage, levelSelected);
     }
 }

@@ -34,7 +34,7 @@ public class UIHealthMenu : MonoBehaviour {
 		possibleHeal = Mathf.Min(PlayerInfo.instance.gold, Mathf.RoundToInt(PlayerInfo.instance.maxHealth - PlayerInfo.instance.currentHealth));
 		healValue.text = "+"+possibleHeal.ToString();
 		healCost.text = possibleHeal.ToString ();
-		if (possibleHeal <= 0) {
+		if (PlayerInfo.instance.currentHealth >= PlayerInfo.instance.maxHealth) {
 			fullhealth.SetActive (true);
 			notenoughGold.SetActive(false);
 			buyButton.SetActive(false);

@@ -389,7 +389,7 @@ public class WeaponInfoMenu:MonoBehaviour
             ammoCount.gameObject.SetActive(true);
             weaponEquip.gameObject.SetActive(false);
             // Ammo is stored per ammoID, so weapons sharing an ammoID share one count.
-            ammoCount.text = "Current Ammo: " + PlayerPrefs.GetInt("Ammo_" + currentSelectedWeapon.ammoID);
+            ammoCount.text = "Current Ammo: " + PlayerInfo.instance.inventory.GetValueOrDefault(currentSelectedWeapon.ammoID);
             gunInfoPanel.SetActive(false);
             ammoInfoPanel.SetActive(true);
             maxObject.SetActive(false);
@@ -412,6 +412,11 @@ public class WeaponInfoMenu:MonoBehaviour
                 coins -= currentSelectedWeapon.cost;
                 PlayerPrefs.SetInt("Weapon_" + currentWeaponNumber + "_Level", PlayerPrefs.GetInt("Weapon_" + currentWeaponNumber + "_Level", -1) + 1);
                 PlayerPrefs.SetInt("Coins", coins);
+                // The bought tier takes the place of the kind's tier before it (e.g. Wep_Pistol_).
+                string kind = currentSelectedWeapon.weaponID.Substring(0, currentSelectedWeapon.weaponID.LastIndexOf('_') + 1);
+                foreach (string id in new List<string>(PlayerInfo.instance.inventory.Keys))
+                    if (id.StartsWith(kind)) PlayerInfo.instance.RemoveInventoryItem(id, 1, false, true);
+                PlayerInfo.instance.AddInventoryItem(currentSelectedWeapon.weaponID, 1, true);
                 UpdateCoins();
                 // Refreshes the panel so it moves on to the next level or the max view.
                 OnClickWeapon(currentWeaponNumber);
@@ -428,8 +433,8 @@ public class WeaponInfoMenu:MonoBehaviour
                 coins -= currentSelectedWeapon.ammoCount;
                 PlayerPrefs.SetInt("Coins", coins);
                 MenuSoundManager.instance.PlaySound("ui_store");
-                PlayerPrefs.SetInt("Ammo_" + currentSelectedWeapon.ammoID, PlayerPrefs.GetInt("Ammo_" + currentSelectedWeapon.ammoID) + currentSelectedWeapon.ammoCount);
-                ammoCount.text = "Current Ammo: " + PlayerPrefs.GetInt("Ammo_" + currentSelectedWeapon.ammoID);
+                PlayerInfo.instance.AddInventoryItem(currentSelectedWeapon.ammoID, currentSelectedWeapon.ammoCount, true);
+                ammoCount.text = "Current Ammo: " + PlayerInfo.instance.inventory[currentSelectedWeapon.ammoID];
                 UpdateCoins();
             }
         }

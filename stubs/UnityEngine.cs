@@ -291,6 +291,12 @@ namespace UnityEngine
     }
 
     public class Sprite : Object { }
+    // A text file among the Resources.
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
+    }
 
     public class Renderer : Component { public bool enabled = true; }
     public class SpriteRenderer : Renderer
@@ -676,6 +682,7 @@ namespace UnityEngine
             string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
             if (!File.Exists(file))
                 return type == typeof(Sprite) ? new Sprite { name = path } : null;
+            if (type == typeof(TextAsset)) return new TextAsset(File.ReadAllText(file)) { name = System.IO.Path.GetFileName(path) };
             var node = JsonNode.Parse(File.ReadAllText(file)).AsObject();
             if (node["$type"] != null) { type = Host.FindType((string)node["$type"]); node.Remove("$type"); }
             var asset = (Object)node.Deserialize(type, Host.json);
@@ -1448,6 +1455,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData { public Vector2 position; }
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
     public class UIBehaviour : MonoBehaviour { }
 }
 
@@ -1474,4 +1482,21 @@ namespace UnityEngine.UI
         public ToggleGroup group;
     }
     public class ToggleGroup : EventSystems.UIBehaviour { }
+    // A click reaches onClick only while the button is interactable.
+    public class Button : Selectable, EventSystems.IPointerClickHandler
+    {
+        public Events.UnityEvent onClick = new Events.UnityEvent();
+        public void OnPointerClick(EventSystems.PointerEventData eventData) { if (interactable) onClick.Invoke(); }
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public class UnityEvent
+    {
+        event UnityAction calls;
+        public void AddListener(UnityAction call) => calls += call;
+        public void Invoke() => calls?.Invoke();
+    }
 }

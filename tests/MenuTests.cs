@@ -95,11 +95,23 @@ public class StageStartTests : MenuTest
     {
         var map = Ui<MapController>();
         for (int i = 0; i < 2; i++) map.levelNames.Add(new Sprite());
+        for (int i = 0; i < 4; i++)
+        {
+            int stage = i + 1;
+            map.levelButtons.Add(Ui<LevelButton>("Stage" + stage));
+            map.levelButtons[i].button.onClick.AddListener(() => map.OnClickStage(stage)); // as the scene wires it
+        }
+        void Press(int stage) => map.levelButtons[stage - 1].button.OnPointerClick(null);
         var ready = ReadyMenu();
         Shop();
+        map.livesWarning.SetActive(false);
         PlayerInfo.instance.lives = 0;
+        PlayerInfo.instance.currentLevel = 1;
+        PlayerInfo.instance.currentStage = 3;
         map.OnClickLevel(1);
-        map.OnClickStage(3);
+        Press(4); // locked
+        Assert.False(map.livesWarning.activeSelf);
+        Press(3);
         Assert.True(map.livesWarning.activeSelf);
         Assert.False(ready.menu.activeSelf);
 
@@ -107,7 +119,7 @@ public class StageStartTests : MenuTest
         PlayerInfo.instance.inventory["Ammo_Pistol"] = 10;
         PlayerInfo.instance.grenades = 1;
         PlayerPrefs.SetInt("Level_1_Stage_3_Goal_1", 1);
-        map.OnClickStage(3);
+        Press(3);
         Assert.True(ready.menu.activeSelf);
         int grenadeCost = (PlayerInfo.instance.myBag.grenadeCount - 1) * ready.resupplyItems[1].grenadeCost;
         Assert.Equal(20 + grenadeCost, ready.totalPrice);
@@ -126,6 +138,7 @@ public class StageStartTests : MenuTest
 
         ready.OnClickContinue();
         Host.Step(1);
+        Assert.Contains("StartStage:3,1", AnalyticsManager.instance.events); // stage 3 of level 1
         Assert.Equal("Level_1_Stage_3", PlayerPrefs.GetString("SceneToLoad"));
         Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
         Assert.Empty(Host.errors);
@@ -186,11 +199,23 @@ public class ShopAndSettingsTests : MenuTest
         Assert.Equal(700, PlayerInfo.instance.gold);
         Assert.Equal(0, PlayerPrefs.GetInt("Weapon_0_Level"));
 
+        PlayerInfo.instance.AddGold(300);
+        shop.OnClickBuy();
+        Assert.Equal(0, PlayerInfo.instance.gold);
+        Assert.Equal(1, PlayerPrefs.GetInt("Weapon_0_Level"));
+
         shop.OnClickToggleShop();
         Assert.True(shop.ammoInfoPanel.activeSelf);
-        shop.OnClickBuy();
-        Assert.Equal(670, PlayerInfo.instance.gold);
         Assert.Equal("Current Ammo: 30", shop.ammoCount.text);
+        PlayerInfo.instance.AddGold(30);
+        shop.OnClickBuy();
+        Assert.Equal(0, PlayerInfo.instance.gold);
+        Assert.Equal("Current Ammo: 60", shop.ammoCount.text);
+
+        var s = Stage.Build(); // the next stage carries what was bought
+        Host.Step(2);
+        Assert.Equal("Wep_Pistol_1", s.player.weapons.Single().myStats.weaponID);
+        Assert.Equal(60, s.player.weapons[0].currentAmmoCount);
         Assert.Empty(Host.errors);
     }
 
@@ -262,6 +287,12 @@ public class ShopAndSettingsTests : MenuTest
         Assert.Equal(Color.white, choice.languages[1].buttonText.color);
         Assert.NotEqual(Color.white, choice.languages[0].buttonText.color);
         Assert.Equal("No recibas daño", setup.textItems[0].text.text);
+
+        Host.RegisterPrefab("Languages/Pirate", new TextAsset("{\"GoalNoHit\": \"Arr\"}")); // texts come as a Resources text asset
+        LanguageManager.instance.Load("Pirate");
+        Assert.Equal("Arr", LanguageManager.instance.GetText("GoalNoHit"));
+        LanguageManager.instance.Load("Klingon");
+        Assert.Equal("GoalNoHit", LanguageManager.instance.GetText("GoalNoHit"));
     }
 
     [Fact]

@@ -113,6 +113,13 @@ public class StoreTests : MenuTest
         health.OnClickBuy();
         Assert.Equal(100, p.currentHealth);
         Assert.True(health.fullhealth.activeSelf);
+        int gold = p.gold;
+        p.AddGold(-gold);
+        p.currentHealth = 75;
+        health.SetHealthVales();
+        Assert.True(health.notenoughGold.activeSelf);
+        Assert.False(health.fullhealth.activeSelf);
+        p.AddGold(gold);
 
         p.grenades = p.myBag.grenadeCount - 1;
         grenades.SetUp();
