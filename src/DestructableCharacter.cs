@@ -227,8 +227,8 @@ public class DestructableCharacter : Destructable
         }
         else
         {
-            // When idle, Y is frozen so the character does not slide down slopes. Jumping has to
-            // work against this constraint.
+            // When idle, Y is frozen so the character does not slide down slopes. Jump releases
+            // this constraint.
             rigidBody.constraints = RigidbodyConstraints2D.FreezeRotation | RigidbodyConstraints2D.FreezePositionY;
 
             direction = Vector2.zero;
@@ -327,6 +327,7 @@ public class DestructableCharacter : Destructable
             // Clear the velocity first so the jump height does not depend on any earlier fall
             // speed.
             rigidBody.velocity = Vector2.zero;
+            rigidBody.constraints = RigidbodyConstraints2D.FreezeRotation;
             rigidBody.AddForce(new Vector3(0, myStats.jumpForce));
             lastYPos = transform.position.y;
             jumpNumer++;
@@ -396,8 +397,8 @@ public class DestructableCharacter : Destructable
             {
                 bool crit = false;
                 // critChance is read as a percentage. Range(0, 100) returns integers 0 to 99, so a
-                // critChance of 100 or more always crits.
-                if (weapons[currentWeapon].myStats.critChance >= UnityEngine.Random.Range(0, 100)) crit = true;
+                // critChance of 100 or more always crits and 0 never does.
+                if (weapons[currentWeapon].myStats.critChance > UnityEngine.Random.Range(0, 100)) crit = true;
 
                 if (!lookingLeft)
                 {
@@ -824,9 +825,8 @@ public class DestructableCharacter : Destructable
 
     protected virtual void DoDead()
     {
-        // The fixed step is counted down every rendered frame, so the real delay before
-        // destruction depends on the frame rate.
-        deadDestroyTimer -= Time.fixedDeltaTime;
+        // Counted down by each rendered frame's time, so the delay is the same at any frame rate.
+        deadDestroyTimer -= Time.deltaTime;
 
         // The player character's object is never destroyed here.
         if (deadDestroyTimer <= 0f && UIManager.instance.playerController.gameObject != gameObject)
@@ -835,7 +835,7 @@ public class DestructableCharacter : Destructable
 
     protected virtual void DoSpawn()
     {
-        spawnTimer -= Time.fixedDeltaTime;
+        spawnTimer -= Time.deltaTime;
 
         if (spawnTimer <= 0)
         {

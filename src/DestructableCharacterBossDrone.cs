@@ -30,6 +30,7 @@ public class DestructableCharacterBossDrone : DesructaleCharacterBoss
 
     public float hoverSpeed = 1f;
     public float idleDelay = 15.0f;
+    float idleTimer;
 
     Vector3 hoverPos;
     Vector3 startPos;
@@ -85,7 +86,7 @@ public class DestructableCharacterBossDrone : DesructaleCharacterBoss
         switch (currentBossState)
         {
             case DroneBossState.Idle:
-                idleDelay = 10.0f;
+                idleTimer = idleDelay;
                 break;
             case DroneBossState.Hover:
                 SetMovePos();
@@ -133,9 +134,9 @@ public class DestructableCharacterBossDrone : DesructaleCharacterBoss
 
     public void DoIdle()
     {
-        idleDelay -= Time.deltaTime;
+        idleTimer -= Time.deltaTime;
 
-        if (idleDelay <= 0.0f)
+        if (idleTimer <= 0.0f)
             ChangeBossState(DroneBossState.Hover);
     }
 
@@ -277,8 +278,8 @@ public class DestructableCharacterBossDrone : DesructaleCharacterBoss
                 if (positions[curPosition].fireType == "spread")
                 {
                     // Spread fans out symmetrically. For example, 3 shots at a 12 degree step give
-                    // offsets of -18, -6 and +6.
-                    firePointRot = Quaternion.Euler(firepoint.rotation.eulerAngles + new Vector3(0, 0, -(projectilespread * (positions[curPosition].projectileCount * 0.5f))) + new Vector3(0, 0, (projectilespread * i)));
+                    // offsets of -12, 0 and +12.
+                    firePointRot = Quaternion.Euler(firepoint.rotation.eulerAngles + new Vector3(0, 0, -(projectilespread * ((positions[curPosition].projectileCount - 1) * 0.5f))) + new Vector3(0, 0, (projectilespread * i)));
                 }
 
                 GameObject proj = ObjectPool.instance.GetAnObject(myProjectile, 3, firePointTransform, firePointRot);

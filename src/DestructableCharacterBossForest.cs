@@ -52,8 +52,8 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
         myStats.attackRange = weapons[0].myStats.range;
         UIBossHealth.instance.HideFlowers();
         ChangeState(DestructableCharacter.State.spawn);
-        // Waves keep arriving every ambushDelay seconds until the boss dies; the isDead check runs
-        // after each wait, so one more ambush can fire after death.
+        // Waves keep arriving every ambushDelay seconds until the boss dies; a boss that died
+        // during the wait calls no more.
         StartCoroutine(AmbushDeploy());
     }
 
@@ -62,7 +62,8 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
         while (!isDead)
         {
             yield return new WaitForSeconds(ambushDelay);
-            AmbushManager.instance.ForceAmbush(ambushInfo);
+            if (!isDead)
+                AmbushManager.instance.ForceAmbush(ambushInfo);
         }
     }
 
@@ -72,9 +73,7 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
         if (isDead)
             return;
 
-        // The crit flag is not passed on; ignorehealthpacks fills the base's second parameter
-        // instead.
-        base.TakeDamage(amount, ignorehealthpacks);
+        base.TakeDamage(amount, criticalHit, ignorehealthpacks);
         // Float division keeps the slider in 0..1 while health stays between 0 and maxHealth.
         UIBossHealth.instance.healthBar.value = (myStats.health / myStats.maxHealth);
         UIBossHealth.instance.SetAmount(Mathf.FloorToInt(myStats.health).ToString() + "/" + Mathf.FloorToInt(myStats.maxHealth).ToString());
@@ -291,10 +290,9 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
         if (curAIState != newState)
         {
             // ** Change States
-            EnterAIState(newState);
-            // The enter step runs before curAIState changes, so enter code still sees the previous
-            // state.
+            // Set before the enter step, so a state change made by the enter code is kept.
             curAIState = newState;
+            EnterAIState(newState);
         }
     }
 

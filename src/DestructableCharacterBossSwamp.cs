@@ -225,16 +225,14 @@ public class DestructableCharacterBossSwamp : DesructaleCharacterBoss
                 StartCoroutine(SpawnFlowers(actions[cycleNumber].flowerNumberMax));
                 break;
             case SwampBossState.AngrySpawn:
-                currentTimer = actions[cycleNumber].healInterval;
                 // Each angry spawn moves to the next action and stays on the last once actions
                 // runs out.
                 cycleNumber++;
-                // The heal timer above was set from the previous cycle's interval, before this
-                // increment.
                 if(cycleNumber >= actions.Count)
                 {
                     cycleNumber = actions.Count - 1;
                 }
+                currentTimer = actions[cycleNumber].healInterval;
                 stateTimer = 2f;
                 myAnim.SetInteger("State", 0);
                 myAnim.SetTrigger("Spawn");
@@ -526,7 +524,7 @@ public class DestructableCharacterBossSwamp : DesructaleCharacterBoss
         {
             possible.Add(i);
         }
-        while(numberOfFlowers > 0)
+        while(numberOfFlowers > 0 && !isDead)
         {
             numberOfFlowers--;
             // Each spawn point is used once; if numberOfFlowers is more than the spawn points,

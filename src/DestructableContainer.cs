@@ -17,7 +17,7 @@ public class DestructableContainer : Destructable {
 
     public override void DeadCheck(bool ignorehealthpacks = false)
     {
-        base.DeadCheck();
+        base.DeadCheck(ignorehealthpacks);
         if (isDead)
         {
             myCollider.enabled = false;

@@ -39,14 +39,16 @@ public class DestructableContainerFlower : Destructable
     /// </summary>
     public override void DeadCheck(bool ignorehealthpacks = false)
     {
+        if (isDead)
+            return;
+
         if (myStats.health <= 0)
         {
             isDead = true;
             boss.OnFlowerDeath(this);
         }
 
-        // Runs again on every later call while dead, so the drop, swamp effect and death animation
-        // repeat each time this method is invoked after death.
+        // Runs once, on the call that found the flower dead: later calls return above.
         if (isDead)
         {
             myCollider.enabled = false;

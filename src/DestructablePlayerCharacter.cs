@@ -339,9 +339,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
 
         UIManager.instance.damaged = true;
         PlayerInfo.instance.RemoveHealth(amount);
-        // Passes ignorehealthpacks into the base's criticalHit slot, so the criticalHit argument
-        // is dropped here.
-        base.TakeDamage(amount, ignorehealthpacks);
+        base.TakeDamage(amount, criticalHit, ignorehealthpacks);
         UIManager.instance.SetHealth(myStats.health /myStats.maxHealth);
         UICombatText.instance.ShowText(UICombatText.PopUpTypes.playerDamage, transform.position + Vector3.up * 2, UICombatText.instance.SetNumber(amount));
     }
@@ -363,15 +361,18 @@ public class DestructablePlayerCharacter : DestructableCharacter
     }
 
     /// <summary>
-    /// Every held weapon sharing this ammo ID gets the ammo, each capped at its max ammo times the
-    /// bag multiplier, e.g. 30 times 1.5 gives 45.
+    /// The ammo is added once, capped at the max ammo of the first held weapon with this ammo ID
+    /// times the bag multiplier, e.g. 30 times 1.5 gives 45.
     /// </summary>
     public override void AddAmmo(string id, int amt)
     {
         foreach (var _weapon in weapons)
         {
             if(_weapon.myStats.ammoID == id)
+            {
                 PlayerInfo.instance.AddInventoryItem(id, amt, Mathf.CeilToInt(_weapon.myStats.maxAmmo*myBag.ammoMultiplier));
+                break;
+            }
         }
 
         UpdateAmmoAmmount();
@@ -448,8 +449,8 @@ public class DestructablePlayerCharacter : DestructableCharacter
             {
                 bool _crit = false;
                 // Crit chance is a percentage compared against a random int 0..99, so 100 or more
-                // always crits and 0 crits only on a roll of 0.
-                if (weapons[currentWeapon].myStats.critChance >= Random.Range(0, 100))
+                // always crits and 0 never does.
+                if (weapons[currentWeapon].myStats.critChance > Random.Range(0, 100))
                     _crit = true;
 
                 if (!lookingLeft)
@@ -469,12 +470,12 @@ public class DestructablePlayerCharacter : DestructableCharacter
                         if (weapons[currentWeapon].myStats.fireMode == "burst")
                             _newfirepoint = (firepoint.position + new Vector3(0, -0.2f, 0) + new Vector3(0, 0.2f * i, 0));
 
-                        // Spread fans shots 5 degrees apart starting at minus half the count times
-                        // 5, e.g. 3 shots at -7.5, -2.5, +2.5, so odd counts are not centred.
+                        // Spread fans shots 5 degrees apart, centred on the aim, e.g. 3 shots at
+                        // -5, 0, +5.
                         if (weapons[currentWeapon].myStats.fireMode == "spread")
                             _myFireRot = Quaternion.Euler(firepoint.rotation.eulerAngles + new Vector3(0, 0,
                                 -_rotOffset *
-                                (weapons[currentWeapon].myStats.projectileCount * 0.5f)) + new Vector3(0, 0, _rotOffset * i));
+                                ((weapons[currentWeapon].myStats.projectileCount - 1) * 0.5f)) + new Vector3(0, 0, _rotOffset * i));
 
                         GameObject proj = ObjectPool.instance.GetAnObject(weapons[currentWeapon].projectile, 3, _newfirepoint, _myFireRot);
                         proj.SetActive(true);
@@ -520,7 +521,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
                         if (weapons[currentWeapon].myStats.fireMode == "spread")
                             _myFireRot = Quaternion.Euler(firepoint.rotation.eulerAngles + new Vector3(0, 0,
                                 -_rotOffset *
-                                (weapons[currentWeapon].myStats.projectileCount * 0.5f)) + new Vector3(0, 0, _rotOffset * i));
+                                ((weapons[currentWeapon].myStats.projectileCount - 1) * 0.5f)) + new Vector3(0, 0, _rotOffset * i));
 
                         GameObject proj = ObjectPool.instance.GetAnObject(weapons[currentWeapon].projectile, 3, _newfirepoint, _myFireRot);
                         proj.SetActive(true);

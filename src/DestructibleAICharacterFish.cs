@@ -65,9 +65,7 @@ public class DestructibleAICharacterFish : DestructableAICharacter
 		if(isDead)
 			return;
 	
-		// ignorehealthpacks is passed where the base expects criticalHit, and false fills the last
-		// argument.
-		base.TakeDamage(amount,ignorehealthpacks,false);
+		base.TakeDamage(amount,criticalHit,ignorehealthpacks);
 
 		if(myHealthbar)
 			myHealthbar.SetHealth(myStats.health/myStats.maxHealth);

@@ -39,6 +39,8 @@ public class PickUp : BaseObject {
 		rigBody.constraints = RigidbodyConstraints2D.FreezeRotation;
 
 		rigBody.position = pos;
+		if(overlay)
+			overlay.enabled = true;
 
 		if(decay>0)
 		{

@@ -28,8 +28,7 @@ public class Projectile : BaseObject {
    
     void OnEnable()
     {
-        // Subscribing here and in Start adds the handlers twice on first enable; OnDisable removes
-        // one copy per disable.
+        // Subscribed while enabled only: OnDisable removes the handlers again.
         GameManager.OnStop += OnStop;
         GameManager.OnStart += OnStart;
     }
@@ -43,8 +42,6 @@ public class Projectile : BaseObject {
     public override void Start()
     {
         base.Start();
-        GameManager.OnStop += OnStop;
-        GameManager.OnStart += OnStart;
     }
 
     public virtual void OnStart()
@@ -145,8 +142,10 @@ public class Projectile : BaseObject {
             passThrough = 0;
         }
 
+        Destructable dest = coll.gameObject.GetComponent<Destructable>();
         passThrough--;
-        if (passThrough < 0)
+        // A same-team unit never ends a plain bullet: the pierce spent here is refunded below.
+        if (passThrough < 0 && (explosive || !(dest && dest.team == team)))
         {
             DoImpact();
         }
@@ -163,7 +162,6 @@ public class Projectile : BaseObject {
             return;
         }
 
-        Destructable dest = coll.gameObject.GetComponent<Destructable>();
         if (dest)
         {
 

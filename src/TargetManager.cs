@@ -79,7 +79,7 @@ public class TargetManager : MonoBehaviour
                 if (targets.Contains(otherdest))
                 {
                     targets.Remove(otherdest);
-                    if( !player )
+                    if( !player && targets.Count == 0 )
                     {
                         ShutDown();
                     }
@@ -98,7 +98,7 @@ public class TargetManager : MonoBehaviour
                         if (targets.Contains(otherdest))
                         {
                             targets.Remove(otherdest);
-                            if (!player)
+                            if (!player && targets.Count == 0)
                             {
                                 ShutDown();
                             }
@@ -113,7 +113,7 @@ public class TargetManager : MonoBehaviour
         if( targets.Contains(d) )
         {
             targets.Remove(d);
-            if (!player)
+            if (!player && targets.Count == 0)
             {
                 ShutDown();
             }
@@ -286,7 +286,7 @@ public class TargetManager : MonoBehaviour
         if( ai)
         {
             ai.AIStartUp();
+            ai.canAttack = true;
         }
-        ai.canAttack = true;
     }
 }

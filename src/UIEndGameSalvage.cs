@@ -299,8 +299,18 @@ public class UIEndGameSalvage : MonoBehaviour {
                         yield return new WaitForEndOfFrame();
                     }
 
-                    xpSlider.value = (float)((shownXP - PlayerInfo.instance.levels[curLevel].amountNeeded)) / (float)(PlayerInfo.instance.levels[curLevel + 1].amountNeeded - PlayerInfo.instance.levels[curLevel].amountNeeded);
-                    xpAmount.text = PlayerInfo.instance.GetCommas((shownXP - PlayerInfo.instance.levels[curLevel].amountNeeded)) + "/" + PlayerInfo.instance.GetCommas((PlayerInfo.instance.levels[curLevel + 1].amountNeeded - PlayerInfo.instance.levels[curLevel].amountNeeded));
+                    // A level-up to the cap has no next threshold: the bar is pinned full, as SetUpXP
+                    // does at the cap.
+                    if (curLevel < PlayerInfo.instance.levelCap)
+                    {
+                        xpSlider.value = (float)((shownXP - PlayerInfo.instance.levels[curLevel].amountNeeded)) / (float)(PlayerInfo.instance.levels[curLevel + 1].amountNeeded - PlayerInfo.instance.levels[curLevel].amountNeeded);
+                        xpAmount.text = PlayerInfo.instance.GetCommas((shownXP - PlayerInfo.instance.levels[curLevel].amountNeeded)) + "/" + PlayerInfo.instance.GetCommas((PlayerInfo.instance.levels[curLevel + 1].amountNeeded - PlayerInfo.instance.levels[curLevel].amountNeeded));
+                    }
+                    else
+                    {
+                        xpAmount.text = "MAX";
+                        xpSlider.value = 1f;
+                    }
 
                     yield return new WaitForEndOfFrame();
                 }

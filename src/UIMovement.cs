@@ -103,20 +103,19 @@ public class UIMovement : MonoBehaviour
     }
 
     /// <summary>
-    /// The coroutine waits 0.1 s before reading coinStartLocation, so assigning it after
-    /// StartCoroutine still takes effect before it is used.
+    /// The icon starts where start is at this call, whatever happens to it or to other pickups
+    /// during the coroutine's 0.1 s wait.
     /// </summary>
     public void ShowCoins(int numberNeeded, Transform start)
     {
         if (showFX)
         {
-            StartCoroutine(DoCoins(numberNeeded));
+            StartCoroutine(DoCoins(numberNeeded, start.position));
             coinStartLocation = start;
         }
         else
         {
-            // Without effects this always credits 1, whatever numberNeeded was.
-            UIManager.instance.CoinArrived(1);
+            UIManager.instance.CoinArrived(numberNeeded);
         }
     }
 
@@ -124,13 +123,12 @@ public class UIMovement : MonoBehaviour
     {
         if (showFX)
         {
-            StartCoroutine(DoKey(numberNeeded));
+            StartCoroutine(DoKey(numberNeeded, start.position));
             coinStartLocation = start;
         }
         else
         {
-            // Without effects this always credits 1 key, whatever numberNeeded was.
-            UIManager.instance.KeyArrived(1);
+            UIManager.instance.KeyArrived(numberNeeded);
         }
     }
 
@@ -138,7 +136,7 @@ public class UIMovement : MonoBehaviour
     {
         if (showFX)
         {
-            StartCoroutine(DoAmmo(numberNeeded, pistolAmmo));
+            StartCoroutine(DoAmmo(numberNeeded, pistolAmmo, start.position));
             coinStartLocation = start;
         }
         else
@@ -153,7 +151,7 @@ public class UIMovement : MonoBehaviour
     {
         if (showFX)
         {
-            StartCoroutine(DoAmmo(numberNeeded, smgAmmo));
+            StartCoroutine(DoAmmo(numberNeeded, smgAmmo, start.position));
             coinStartLocation = start;
         }
         else
@@ -166,7 +164,7 @@ public class UIMovement : MonoBehaviour
     {
         if (showFX)
         {
-            StartCoroutine(DoAmmo(numberNeeded, launcherAmmo));
+            StartCoroutine(DoAmmo(numberNeeded, launcherAmmo, start.position));
             coinStartLocation = start;
         }
         else
@@ -179,7 +177,7 @@ public class UIMovement : MonoBehaviour
     {
         if (showFX)
         {
-            StartCoroutine(DoAmmo(numberNeeded, pulseAmmo));
+            StartCoroutine(DoAmmo(numberNeeded, pulseAmmo, start.position));
             coinStartLocation = start;
         }
         else
@@ -192,7 +190,7 @@ public class UIMovement : MonoBehaviour
     {
         if (showFX)
         {
-            StartCoroutine(DoAmmo(numberNeeded, assaultAmmo));
+            StartCoroutine(DoAmmo(numberNeeded, assaultAmmo, start.position));
             coinStartLocation = start;
         }
         else
@@ -205,7 +203,7 @@ public class UIMovement : MonoBehaviour
     {
         if (showFX)
         {
-            StartCoroutine(DoAmmo(numberNeeded, shotGunAmmo));
+            StartCoroutine(DoAmmo(numberNeeded, shotGunAmmo, start.position));
             coinStartLocation = start;
         }
         else
@@ -218,7 +216,7 @@ public class UIMovement : MonoBehaviour
     {
         if (showFX)
         {
-            StartCoroutine(DoGrenade(numberNeeded, grenadeAmmo));
+            StartCoroutine(DoGrenade(numberNeeded, grenadeAmmo, start.position));
             coinStartLocation = start;
         }
         else
@@ -233,7 +231,7 @@ public class UIMovement : MonoBehaviour
     /// </summary>
     public void ShowHealthPack(int numberNeeded, Transform start)
     {
-        StartCoroutine(DoHealthPack(numberNeeded, healthPack));
+        StartCoroutine(DoHealthPack(numberNeeded, healthPack, start.position));
         coinStartLocation = start;
     }
 
@@ -343,7 +341,7 @@ public class UIMovement : MonoBehaviour
         iTween.MoveTo(g, hash);
     }
 
-    IEnumerator DoCoins(int numberNeeded)
+    IEnumerator DoCoins(int numberNeeded, Vector3 sPos)
     {
         yield return new WaitForSeconds(0.1f);
         moving = true;
@@ -358,12 +356,7 @@ public class UIMovement : MonoBehaviour
         g.transform.localScale = new Vector3(1, 1, 1);
 
         yield return new WaitForFixedUpdate();
-        // Coins and keys start from wherever the icon spawned when no start Transform was given;
-        // ammo, grenades and health packs have no such guard.
-        if (coinStartLocation)
-        {
-            GetPosition(g.GetComponent<RectTransform>(), coinStartLocation.position);
-        }
+        GetPosition(g.GetComponent<RectTransform>(), sPos);
             yield return new WaitForFixedUpdate();
 
         Hashtable hash = new Hashtable();
@@ -375,7 +368,7 @@ public class UIMovement : MonoBehaviour
         iTween.MoveTo(g, hash);
     }
 
-    IEnumerator DoKey(int numberNeeded)
+    IEnumerator DoKey(int numberNeeded, Vector3 sPos)
     {
         yield return new WaitForSeconds(0.1f);
         moving = true;
@@ -390,10 +383,7 @@ public class UIMovement : MonoBehaviour
         g.transform.localScale = new Vector3(1, 1, 1);
 
         yield return new WaitForFixedUpdate();
-        if (coinStartLocation)
-        {
-            GetPosition(g.GetComponent<RectTransform>(), coinStartLocation.position);
-        }
+        GetPosition(g.GetComponent<RectTransform>(), sPos);
         yield return new WaitForFixedUpdate();
 
         Hashtable hash = new Hashtable();
@@ -405,7 +395,7 @@ public class UIMovement : MonoBehaviour
         iTween.MoveTo(g, hash);
     }
 
-    IEnumerator DoAmmo(int numberNeeded, GameObject ammoObj)
+    IEnumerator DoAmmo(int numberNeeded, GameObject ammoObj, Vector3 sPos)
     {
         yield return new WaitForSeconds(0.1f);
         moving = true;
@@ -421,9 +411,7 @@ public class UIMovement : MonoBehaviour
 
         yield return new WaitForFixedUpdate();
 
-        // coinStartLocation is shared by all pickups, so a later Show* call made within the 0.1 s
-        // wait changes where this icon starts.
-        GetPosition(g.GetComponent<RectTransform>(), coinStartLocation.position);
+        GetPosition(g.GetComponent<RectTransform>(), sPos);
 
         yield return new WaitForFixedUpdate();
 
@@ -436,7 +424,7 @@ public class UIMovement : MonoBehaviour
         iTween.MoveTo(g, hash);
     }
 
-    IEnumerator DoHealthPack(int numberNeeded, GameObject healthObj)
+    IEnumerator DoHealthPack(int numberNeeded, GameObject healthObj, Vector3 sPos)
     {
         yield return new WaitForSeconds(0.1f);
         moving = true;
@@ -452,7 +440,7 @@ public class UIMovement : MonoBehaviour
 
         yield return new WaitForFixedUpdate();
 
-        GetPosition(g.GetComponent<RectTransform>(), coinStartLocation.position);
+        GetPosition(g.GetComponent<RectTransform>(), sPos);
 
         yield return new WaitForFixedUpdate();
 
@@ -465,7 +453,7 @@ public class UIMovement : MonoBehaviour
         iTween.MoveTo(g, hash);
     }
 
-    IEnumerator DoGrenade(int numberNeeded, GameObject ammoObj)
+    IEnumerator DoGrenade(int numberNeeded, GameObject ammoObj, Vector3 sPos)
     {
         yield return new WaitForSeconds(0.1f);
         moving = true;
@@ -481,7 +469,7 @@ public class UIMovement : MonoBehaviour
 
         yield return new WaitForFixedUpdate();
 
-        GetPosition(g.GetComponent<RectTransform>(), coinStartLocation.position);
+        GetPosition(g.GetComponent<RectTransform>(), sPos);
 
         yield return new WaitForFixedUpdate();
 
@@ -495,8 +483,7 @@ public class UIMovement : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs synchronously, with no wait before placement, and places the icon at coinStartLocation;
-    /// the start parameter is never read.
+    /// Runs synchronously, with no wait before placement, and places the icon at start.
     /// </summary>
     public void ShowMoneyIcon(Transform start)
     {
@@ -505,7 +492,7 @@ public class UIMovement : MonoBehaviour
         g.SetActive(true);
         g.transform.SetParent(itemCanvas);
         g.transform.localScale = new Vector3(1, 1, 1);
-        GetPosition(g.GetComponent<RectTransform>(), coinStartLocation.position);
+        GetPosition(g.GetComponent<RectTransform>(), start.position);
 
         Hashtable hash = new Hashtable();
         // The target is an offset from the icon's own world position, so the icon drifts up and

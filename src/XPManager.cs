@@ -74,7 +74,7 @@ public class XPManager : MonoBehaviour
 
             if (PlayerInfo.instance.HasBuff())
             {
-                GameObject newXP2 = ObjectPool.instance.GetAnObject(xpItem, 10, pos, Quaternion.identity);
+                GameObject newXP2 = ObjectPool.instance.GetAnObject(xpBoosted, 10, pos, Quaternion.identity);
                 newXP2.SetActive(true);
                 newXP2.GetComponent<PickUp>().StartUp(pos);
                 newXP2.GetComponent<PickUpXP>().amount = value;

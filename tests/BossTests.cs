@@ -85,6 +85,7 @@ public class BossTests : EngineTest
         swamp.flower = Stage.Prefab("Prefabs/Flower", "Flower");
         var flower = swamp.flower.AddComponent<DestructableContainerFlower>();
         flower.myCollider = swamp.flower.AddComponent<BoxCollider2D>();
+        flower.itemToDrop.Add(Stage.Pickup<PickUpCoin>("Coin"));
         Host.Wire(flower);
         Host.Step(250);
         Assert.Equal(2, swamp.flowers.Count);
@@ -95,9 +96,18 @@ public class BossTests : EngineTest
         Host.Step(250);
         Assert.True(swamp.myStats.health > 500);
 
-        foreach (var f in swamp.flowers.ToList()) f.TakeDamage(10000);
+        var dead = swamp.flowers.ToList();
+        foreach (var f in dead) f.TakeDamage(10000);
         Assert.Equal(DestructableCharacterBossSwamp.SwampBossState.Dazzed, swamp.currentBossState);
         Assert.False(UIBossHealth.instance.flowers[0].activeSelf);
+
+        // A dead flower checked again neither tells the boss nor drops its items again.
+        Host.Step(260);
+        Assert.Equal(DestructableCharacterBossSwamp.SwampBossState.Retreate, swamp.currentBossState);
+        int coins = Object.FindObjectsOfType<PickUpCoin>().Length;
+        dead[0].DeadCheck();
+        Assert.Equal(DestructableCharacterBossSwamp.SwampBossState.Retreate, swamp.currentBossState);
+        Assert.Equal(coins, Object.FindObjectsOfType<PickUpCoin>().Length);
         Assert.Empty(Host.errors);
     }
 }

@@ -21,10 +21,18 @@ public class CombatTests : EngineTest
         Host.Step(10);
         int ammo = PlayerInfo.instance.inventory["Ammo_Pistol"];
         Fire(5);
+        var bullet = Object.FindObjectsOfType<Projectile>().Single();
         Host.Step(30);
         Assert.Equal(ammo - 1, PlayerInfo.instance.inventory["Ammo_Pistol"]);
         Assert.Equal((ammo - 1).ToString(), s.ui.ammoCount.text);
         Assert.Equal(990, zombie.myStats.health);
+
+        // A bullet back in the pool no longer answers a pause.
+        Host.Step(30);
+        Assert.False(bullet.gameObject.activeSelf);
+        GameManager.instance.StopEverything();
+        Assert.True(bullet.canMove);
+        GameManager.instance.StartEverything();
 
         PlayerInfo.instance.inventory["Ammo_Pistol"] = 0;
         Fire(1);
@@ -78,6 +86,14 @@ public class CombatTests : EngineTest
         Fire(1);
         Host.Step(40);
         Assert.Equal(1000 - pistol.damageVsBlockers, near.myStats.health);
+        Assert.Equal(1000 - pistol.damage, far.myStats.health);
+
+        // A unit of the shooter's team does not stop a shot that has no pierce left.
+        near.team = 1;
+        pistol.passTrhough = 0;
+        far.myStats.health = 1000;
+        Fire(1);
+        Host.Step(40);
         Assert.Equal(1000 - pistol.damage, far.myStats.health);
     }
 

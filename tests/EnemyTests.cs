@@ -40,4 +40,22 @@ public class EnemyTests : EngineTest
         Assert.Single(Object.FindObjectsOfType<PickUpToken>());
         Assert.Empty(Host.errors);
     }
+
+    [Fact]
+    public void AZombieStaysAwakeWhileAnyOfItsTargetsIsInSight()
+    {
+        var s = Stage.Build();
+        var barf = Stage.Enemy<DestructibleAICharacterBarf>(3);
+        var leaving = Stage.Dummy(5);
+        var dying = Stage.Dummy(6);
+        leaving.team = dying.team = 1;
+        Host.Step(2);
+        Assert.Equal(3, barf.myTargetManager.targets.Count);
+        leaving.transform.position = new Vector3(40, 0.5f, 0);
+        Host.Step(1);
+        Assert.True(barf.gameObject.activeSelf);
+        barf.myTargetManager.Died(dying);
+        Assert.True(barf.gameObject.activeSelf);
+        Assert.Same(s.player, barf.myTargetManager.targets.Single());
+    }
 }

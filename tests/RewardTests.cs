@@ -50,6 +50,47 @@ public class PickupTests : EngineTest
         Assert.Empty(Object.FindObjectsOfType<UIMovementItem>());
         Assert.Empty(Host.errors);
     }
+
+    [Fact]
+    public void WithoutEffectsAPickupIsCreditedAtOnceInFull()
+    {
+        PlayerPrefs.SetInt("Quality", 1);
+        var s = Stage.Build();
+        Host.Step(1);
+        Drop<PickUpCoin>("Coin", 0.3f, 5);
+        Host.Step(2);
+        Assert.Equal("5", s.ui.coinCount.text);
+    }
+
+    [Fact]
+    public void EachFlyingIconStartsWhereItsOwnPickupWasCollected()
+    {
+        var s = Stage.Build();
+        Host.Step(1);
+        var ammo = Drop<PickUpAmmo>("Ammo", 0.3f, 5, "Ammo_Pistol");
+        var coin = Drop<PickUpCoin>("Coin", -8, 2);
+        Host.Step(1);
+        Assert.True(ammo.collected);
+        coin.rigBody.position = new Vector2(-0.3f, 0.5f); // a second pickup within the icon's wait
+        Host.Step(1);
+        Assert.True(coin.collected);
+        Vector3 Placed(Vector3 world)
+        {
+            var probe = (RectTransform)new GameObject("Probe").transform;
+            probe.SetParent(UIMovement.instance.itemCanvas);
+            UIMovement.instance.GetPosition(probe, world);
+            return probe.localPosition;
+        }
+        bool placedAtOwn = false;
+        for (int i = 0; i < 10; i++)
+        {
+            Host.Step(1); // the camera follows the player: where a point shows is read in the same frame
+            Vector3 own = Placed(new Vector3(0.3f, 0.5f, 0)), other = Placed(new Vector3(-0.3f, 0.5f, 0));
+            var icon = Object.FindObjectsOfType<UIMovementItem>().FirstOrDefault(m => m.id == "Ammo_Pistol");
+            placedAtOwn |= icon && Vector3.Distance(icon.transform.localPosition, own) < Vector3.Distance(own, other) * 0.1f;
+        }
+        Assert.True(placedAtOwn);
+    }
 }
 
 public class StageEndTests : EngineTest
@@ -91,6 +132,27 @@ public class StageEndTests : EngineTest
         Host.Step(200);
         Assert.False(GameManager.instance.paused);
         Assert.Equal("+150", end.xpGained.text);
+        Assert.True(end.nextButyton.activeSelf);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void ALevelUpToTheCapOnTheEndScreenShowsMaxAndGoesOn()
+    {
+        var s = Stage.Build();
+        Host.Step(1);
+        var info = PlayerInfo.instance;
+        info.level = info.levelCap - 1;
+        info.xp = info.levels[info.level].amountNeeded;
+        var end = s.EndScreen();
+        info.AddXP(info.levels[info.levelCap].amountNeeded - info.xp + 10);
+        Assert.Equal(info.levelCap, info.level);
+        end.SetUp(0, true);
+        end.ShowMenu(true);
+        Host.Step(250);
+        UILevelUpPanel.instance.OnClickOk();
+        Host.Step(200);
+        Assert.Equal("MAX", end.xpAmount.text);
         Assert.True(end.nextButyton.activeSelf);
         Assert.Empty(Host.errors);
     }

@@ -29,6 +29,16 @@ public class StageTests : EngineTest
         Input.SetKey(KeyCode.V, true); // standing still
         Host.Step(10);
         Assert.True(s.player.transform.position.y > 0.8f);
+
+        // A jump during a knife swing, which pins the body vertically, still leaves the ground.
+        Input.ReleaseAll();
+        Host.Step(150);
+        Input.SetKey(KeyCode.K, true);
+        Host.Step(1);
+        Input.ReleaseAll();
+        Input.SetKey(KeyCode.V, true);
+        Host.Step(10);
+        Assert.True(s.player.transform.position.y > 0.8f);
         Assert.Empty(Host.errors);
     }
 }
