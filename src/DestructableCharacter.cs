@@ -507,7 +507,7 @@ public class DestructableCharacter : Destructable
 
         if (!lookingLeft)
         {
-            GameObject proj = (GameObject)Instantiate(grenade, firepoint.position, firepoint.rotation);
+            GameObject proj = Instantiate(grenade, firepoint.position, firepoint.rotation);
             Vector3 rot = proj.transform.rotation.eulerAngles;
             rot.z = -rot.z;
 
@@ -520,7 +520,7 @@ public class DestructableCharacter : Destructable
         }
         else
         {
-            GameObject proj = (GameObject)Instantiate(grenade, firepoint.position, firepoint.rotation);
+            GameObject proj = Instantiate(grenade, firepoint.position, firepoint.rotation);
             proj.transform.Rotate(0, 180, 0);
             proj.GetComponent<Grenade>().myStats.SetWeaponStats(myGrenade.myStats);
 

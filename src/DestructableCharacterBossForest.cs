@@ -105,7 +105,7 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
                     coin.GetComponent<PickUp>().StartUp(this.transform.position);
                     // Each coin carries gold divided by the coin count, rounded up, so the total
                     // can exceed gold: 10 gold over 3 coins gives 4 each, 12 in all.
-                    coin.GetComponent<PickUp>().amount = Mathf.CeilToInt((float)myStats.gold / (float)rand);
+                    coin.GetComponent<PickUp>().amount = Mathf.CeilToInt((float)myStats.gold / rand);
                     coin.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-3, 3), 5), ForceMode2D.Impulse);
                     // This string is built but never read.
                     output += ", " + coin.GetComponent<PickUp>().amount.ToString();

@@ -172,8 +172,8 @@ public class DestructableCharacterBossSwamp : DesructaleCharacterBoss
         if (isDead)
         {
             // Unsubscribes so stop and start events are no longer sent to the dead boss.
-            GameManager.OnStop -= new GameManager.StopMovement(OnStop);
-            GameManager.OnStart -= new GameManager.StartMovement(OnStart);
+            GameManager.OnStop -= OnStop;
+            GameManager.OnStart -= OnStart;
 
             ChangeState(DestructableCharacter.State.dead);
             ChangeBossState(SwampBossState.Death);
@@ -530,7 +530,7 @@ public class DestructableCharacterBossSwamp : DesructaleCharacterBoss
             // Each spawn point is used once; if numberOfFlowers is more than the spawn points,
             // Random.Range(0, 0) returns 0 and the empty list throws.
             int pos = possible[Random.Range(0, possible.Count)];
-            GameObject flow = Instantiate(flower, zones[currentZone].flowerSpawn[pos].position, Quaternion.identity) as GameObject;
+            GameObject flow = Instantiate(flower, zones[currentZone].flowerSpawn[pos].position, Quaternion.identity);
             possible.Remove(pos);
             flowers.Add(flow.GetComponent<DestructableContainerFlower>());
             // The boss link is set so the flower can report its death back through OnFlowerDeath.

@@ -584,7 +584,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
 
         if (!lookingLeft)
         {
-            GameObject proj = Instantiate(grenade, firepoint.position, firepoint.rotation) as GameObject;
+            GameObject proj = Instantiate(grenade, firepoint.position, firepoint.rotation);
             Vector3 rot = proj.transform.rotation.eulerAngles;
             rot.z = -rot.z;
 
@@ -597,7 +597,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
 
         else
         {
-            GameObject proj = Instantiate(grenade, firepoint.position, firepoint.rotation) as GameObject;
+            GameObject proj = Instantiate(grenade, firepoint.position, firepoint.rotation);
             proj.transform.Rotate(0, 180, 0);
             proj.GetComponent<Grenade>().myStats.SetWeaponStats(myGrenade.myStats);
             proj.GetComponent<Rigidbody2D>().AddForce(new Vector3(-myGrenade.myStats.projectileSpeed, myGrenade.myStats.projectileSpeed * 0.5f, 0f));

@@ -21,7 +21,7 @@ public class DestructableWeaponContainer : DestructableContainer
 		{
 			foreach(GameObject itm in itemToDrop)
 			{
-				PickUp pk = itm.GetComponent<PickUp>() as PickUp;
+				PickUp pk = itm.GetComponent<PickUp>();
 				if(pk && myWeapon.myStats.ammoID == pk.id)
 				{
 					ammotDrops.Add(itm);
@@ -31,10 +31,10 @@ public class DestructableWeaponContainer : DestructableContainer
 						// Each weapon adds its missing percent to a running total, so checks holds
 						// cumulative bounds; e.g. 30 of 100 held adds 70, then 50 of 50 adds
 						// nothing.
-						totalCheck+= (maxAmmo-(float)PlayerInfo.instance.inventory[myWeapon.myStats.ammoID])/maxAmmo*100f;//how much the player is missing
+						totalCheck+= (maxAmmo-PlayerInfo.instance.inventory[myWeapon.myStats.ammoID])/maxAmmo*100f;//how much the player is missing
 						checks.Add(totalCheck);
 					
-						amounts.Add(Mathf.FloorToInt(maxAmmo -(float)PlayerInfo.instance.inventory[myWeapon.myStats.ammoID]));
+						amounts.Add(Mathf.FloorToInt(maxAmmo -PlayerInfo.instance.inventory[myWeapon.myStats.ammoID]));
 						dropItems.Add(itm);
 					}
 				}
@@ -50,7 +50,7 @@ public class DestructableWeaponContainer : DestructableContainer
 			// When totalCheck is 0 nothing was added to checks, so found stays false.
 			if(myRandom<=checks[i])
 			{
-				GameObject bubble = Instantiate(dropItems[i],transform.position,Quaternion.identity)as GameObject;
+				GameObject bubble = Instantiate(dropItems[i],transform.position,Quaternion.identity);
 
 				bubble.GetComponent<PickUpAmmo>().amount = BoxSpawner.instance.GetAmmoAmount(amounts[i]);
 				found =true;
@@ -64,7 +64,7 @@ public class DestructableWeaponContainer : DestructableContainer
 			// Relies on at least one matching ammo pickup in itemToDrop; with none, indexing an
 			// empty list throws.
 			int randomAmmo = UnityEngine.Random.Range(0,ammotDrops.Count);
-			GameObject bubble = Instantiate(ammotDrops[randomAmmo],transform.position,Quaternion.identity)as GameObject;
+			GameObject bubble = Instantiate(ammotDrops[randomAmmo],transform.position,Quaternion.identity);
 			bubble.GetComponent<PickUpAmmo>().amount = 20;//just give a small refil
 		}
 

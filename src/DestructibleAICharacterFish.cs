@@ -88,12 +88,12 @@ public class DestructibleAICharacterFish : DestructableAICharacter
 				int howmany = Random.Range(3,5);
 				for(int i =0;i<howmany;i++)
 				{
-					GameObject bubble =  ObjectPool.instance.GetAnObject(itemToDrop[Random.Range(0,itemToDrop.Count)],10,targetPoint.position)as GameObject;
+					GameObject bubble =  ObjectPool.instance.GetAnObject(itemToDrop[Random.Range(0,itemToDrop.Count)],10,targetPoint.position);
 					bubble.SetActive(true);
 					bubble.GetComponent<PickUp>().StartUp(targetPoint.position);
 					// Rounding up means the split can total more than gold; 10 gold over 3 pickups
 					// gives 4 each, 12 in all.
-					bubble.GetComponent<PickUp>().amount = Mathf.CeilToInt((float)myStats.gold/(float)howmany);
+					bubble.GetComponent<PickUp>().amount = Mathf.CeilToInt((float)myStats.gold/howmany);
 					bubble.GetComponent<Rigidbody2D>().AddForce( new Vector2(Random.Range(-3,3),5f),ForceMode2D.Impulse);
 				}
 			}

@@ -36,11 +36,11 @@ public class DestructibleAdContainer : DestructableContainer
 				c = Random.Range(3,7);
 				for(int i =0;i<c;i++)
 				{
-					GameObject bubble =  ObjectPool.instance.GetAnObject(r.dropItem,8,transform.position,Quaternion.identity)as GameObject;
+					GameObject bubble =  ObjectPool.instance.GetAnObject(r.dropItem,8,transform.position,Quaternion.identity);
 					bubble.SetActive(true);
 					bubble.GetComponent<PickUp>().StartUp(transform.position);
 					// Rounded up, so 10 over 3 pickups pays 12 in total.
-					bubble.GetComponent<PickUp>().amount = Mathf.CeilToInt((float)r.amount/(float)c);
+					bubble.GetComponent<PickUp>().amount = Mathf.CeilToInt((float)r.amount/c);
 					bubble.GetComponent<Rigidbody2D>().AddForce( new Vector2(Random.Range(-2,2),Random.Range(0,2)),ForceMode2D.Impulse);
 				}
 				break;
@@ -49,8 +49,8 @@ public class DestructibleAdContainer : DestructableContainer
 				c = Random.Range(3,7);
 				for(int i =0;i<c;i++)
 				{
-					GameObject bubble = Instantiate(r.dropItem,transform.position,Quaternion.identity)as GameObject;
-					bubble.GetComponent<PickUp>().amount = Mathf.CeilToInt((float)r.amount/(float)c);
+					GameObject bubble = Instantiate(r.dropItem,transform.position,Quaternion.identity);
+					bubble.GetComponent<PickUp>().amount = Mathf.CeilToInt((float)r.amount/c);
 					bubble.GetComponent<Rigidbody2D>().AddForce( new Vector2(Random.Range(-2,2),Random.Range(0,2)),ForceMode2D.Impulse);
 				}
 				break;
@@ -73,7 +73,7 @@ public class DestructibleAdContainer : DestructableContainer
 							if(maxAmmo> PlayerInfo.instance.inventory[myWeapon.myStats.ammoID])
 							{
 								//missing
-								ammounts.Add(Mathf.FloorToInt(maxAmmo-(float)PlayerInfo.instance.inventory[myWeapon.myStats.ammoID]));
+								ammounts.Add(Mathf.FloorToInt(maxAmmo-PlayerInfo.instance.inventory[myWeapon.myStats.ammoID]));
 								amounts.Add(0);
 
 								dropItems.Add(itm);
@@ -106,7 +106,7 @@ public class DestructibleAdContainer : DestructableContainer
 				// A pickup is spawned for every weapon that was short, even one given 0.
 				for(int i = 0;i<dropItems.Count;i++)
 				{
-					GameObject bubble = Instantiate(dropItems[i],transform.position + new Vector3(Random.Range(-1.5f,1.5f),1.5f,0),Quaternion.identity)as GameObject;
+					GameObject bubble = Instantiate(dropItems[i],transform.position + new Vector3(Random.Range(-1.5f,1.5f),1.5f,0),Quaternion.identity);
 					bubble.GetComponent<PickUpAmmo>().amount = amounts[i];
 				}
 				break;

@@ -43,17 +43,17 @@ public class DestructibleContainerCoffin : DestructableContainer
 		{
 			foreach(GameObject itm in itemToDrop)
 			{
-				PickUp pk = itm.GetComponent<PickUp>() as PickUp;
+				PickUp pk = itm.GetComponent<PickUp>();
 				if(pk && myWeapon.myStats.ammoID == pk.id)
 				{
 					ammotDrops.Add(itm);
 					float maxAmmo = myWeapon.myStats.maxAmmo * PlayerInfo.instance.myBag.ammoMultiplier;
 					if(maxAmmo> PlayerInfo.instance.inventory[myWeapon.myStats.ammoID])
 					{
-						totalCheck+= (maxAmmo-(float)PlayerInfo.instance.inventory[myWeapon.myStats.ammoID])/maxAmmo*100f;//how much the player is missing
+						totalCheck+= (maxAmmo-PlayerInfo.instance.inventory[myWeapon.myStats.ammoID])/maxAmmo*100f;//how much the player is missing
 						checks.Add(totalCheck);
 
-						amounts.Add(Mathf.FloorToInt(maxAmmo -(float)PlayerInfo.instance.inventory[myWeapon.myStats.ammoID]));
+						amounts.Add(Mathf.FloorToInt(maxAmmo -PlayerInfo.instance.inventory[myWeapon.myStats.ammoID]));
 						dropItems.Add(itm);
 					}
 				}
@@ -67,7 +67,7 @@ public class DestructibleContainerCoffin : DestructableContainer
 			// The first cumulative bound at or above the random value picks the drop.
 			if(myRandom<=checks[i])
 			{
-				GameObject bubble = Instantiate(dropItems[i],transform.position,Quaternion.identity)as GameObject;
+				GameObject bubble = Instantiate(dropItems[i],transform.position,Quaternion.identity);
 
 				bubble.GetComponent<PickUpAmmo>().amount = BoxSpawner.instance.GetAmmoAmount(amounts[i]);
 				found =true;
@@ -80,7 +80,7 @@ public class DestructibleContainerCoffin : DestructableContainer
 		{
 			// Throws when no pickup in itemToDrop matches the player's weapons.
 			int randomAmmo = UnityEngine.Random.Range(0,ammotDrops.Count);
-			GameObject bubble = Instantiate(ammotDrops[randomAmmo],transform.position,Quaternion.identity)as GameObject;
+			GameObject bubble = Instantiate(ammotDrops[randomAmmo],transform.position,Quaternion.identity);
 			bubble.GetComponent<PickUpAmmo>().amount = 20;//just give a small refil
 		}
 	

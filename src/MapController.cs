@@ -105,7 +105,7 @@ public class MapController : MonoBehaviour
                 levelButtons[i].SetUp(num - 1, string.Empty, 0, false, false);
             }
         }
-        if ((bool)UIStarCount.instance)
+        if (UIStarCount.instance)
         {
             UIStarCount.instance.SetUp();
         }

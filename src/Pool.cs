@@ -95,7 +95,7 @@ public class Pool : MonoBehaviour
         while (amount >= 0)
         {
             amount--;
-            GameObject cloned_object = (GameObject)Instantiate(objectToPool);
+            GameObject cloned_object = Instantiate(objectToPool);
             cloned_object.name = objectToPool.name;
             ReturnAnObject(cloned_object);
         }

@@ -201,7 +201,7 @@ public class UIEndGameSalvage : MonoBehaviour {
             // Shows progress within the current level. For example, with thresholds 100 and 250
             // and startXP 160, the text is "60/150" and the slider is 0.4.
             xpAmount.text = (startXP - PlayerInfo.instance.levels[startLevel].amountNeeded).ToString() + "/" + (PlayerInfo.instance.levels[startLevel + 1].amountNeeded - PlayerInfo.instance.levels[startLevel].amountNeeded).ToString();
-            xpSlider.value = (float)((startXP - PlayerInfo.instance.levels[startLevel].amountNeeded)) / (float)(PlayerInfo.instance.levels[startLevel + 1].amountNeeded - PlayerInfo.instance.levels[startLevel].amountNeeded);
+            xpSlider.value = (float)(startXP - PlayerInfo.instance.levels[startLevel].amountNeeded) / (PlayerInfo.instance.levels[startLevel + 1].amountNeeded - PlayerInfo.instance.levels[startLevel].amountNeeded);
         }
 
         // Finish values are read now. They are the target the DoShow animation counts up to.
@@ -281,7 +281,7 @@ public class UIEndGameSalvage : MonoBehaviour {
                 // cap so that levels[curLevel + 1] stays in range.
                 while (shownXP < finishXP && curLevel < PlayerInfo.instance.levelCap)
                 {
-                    shownXP = (int)Mathf.Lerp((float)startXP, (float)finishXP, timer);
+                    shownXP = (int)Mathf.Lerp(startXP, finishXP, timer);
                     timer += (Time.deltaTime * .5f);
 
                     // Crossing the next threshold raises the displayed level and pauses the loop
@@ -303,7 +303,7 @@ public class UIEndGameSalvage : MonoBehaviour {
                     // does at the cap.
                     if (curLevel < PlayerInfo.instance.levelCap)
                     {
-                        xpSlider.value = (float)((shownXP - PlayerInfo.instance.levels[curLevel].amountNeeded)) / (float)(PlayerInfo.instance.levels[curLevel + 1].amountNeeded - PlayerInfo.instance.levels[curLevel].amountNeeded);
+                        xpSlider.value = (float)(shownXP - PlayerInfo.instance.levels[curLevel].amountNeeded) / (PlayerInfo.instance.levels[curLevel + 1].amountNeeded - PlayerInfo.instance.levels[curLevel].amountNeeded);
                         xpAmount.text = PlayerInfo.instance.GetCommas((shownXP - PlayerInfo.instance.levels[curLevel].amountNeeded)) + "/" + PlayerInfo.instance.GetCommas((PlayerInfo.instance.levels[curLevel + 1].amountNeeded - PlayerInfo.instance.levels[curLevel].amountNeeded));
                     }
                     else
@@ -347,7 +347,7 @@ public class UIEndGameSalvage : MonoBehaviour {
         {
             if (tokensEarned.ContainsKey(tokens[i]))
             {
-                GameObject g = Instantiate(item) as GameObject;
+                GameObject g = Instantiate(item);
                 g.transform.SetParent(itemTransform);
                 g.transform.localScale = new Vector3(1f, 1f, 1f);
                 int need = tokensEarned[tokens[i]];
@@ -423,7 +423,7 @@ public class UIEndGameSalvage : MonoBehaviour {
 
                     if (!hasAlready)
                     {
-                        GameObject g = Instantiate(item) as GameObject;
+                        GameObject g = Instantiate(item);
                         g.transform.SetParent(itemTransform);
                         g.transform.localScale = new Vector3(1f, 1f, 1f);
                         int need = tokensEarnedBox2[tokens[i]];
@@ -495,7 +495,7 @@ public class UIEndGameSalvage : MonoBehaviour {
 
                     if (!hasAlready)
                     {
-                        GameObject g = Instantiate(item) as GameObject;
+                        GameObject g = Instantiate(item);
                         g.transform.SetParent(itemTransform);
                         g.transform.localScale = new Vector3(1f, 1f, 1f);
                         int need = tokensEarnedBox3[tokens[i]];

@@ -58,7 +58,7 @@ public class UILevelReadyMenu : MonoBehaviour {
 			}
 		}
 		foreach (string s in tempWeapons) {
-			GameObject temp = (GameObject)Instantiate (itemObject);
+			GameObject temp = Instantiate (itemObject);
 			temp.transform.SetParent (holder);
 			temp.transform.localScale = new Vector3 (1, 1, 1);
 			temp.GetComponent<UIResupplyItem> ().gunID = s;
@@ -175,7 +175,7 @@ public class UILevelReadyMenu : MonoBehaviour {
 			}
 		}
 		foreach (string s in tempWeapons) {
-			GameObject temp = (GameObject)Instantiate (itemObject);
+			GameObject temp = Instantiate (itemObject);
 			temp.transform.SetParent (holder);
 			temp.transform.localScale = new Vector3 (1, 1, 1);
 			temp.GetComponent<UIResupplyItem> ().gunID = s;
