@@ -375,7 +375,6 @@ public class DestructableCharacter : Destructable
 
     public virtual void Attack()
     {
-        int amount = 0;
         if (freeze || isDead)
         {
             return;
@@ -426,7 +425,6 @@ public class DestructableCharacter : Destructable
                     proj.transform.rotation = Quaternion.Euler(rot);
 
                     proj2.Fired();
-                    amount++;
                 }
                 else
                 {
@@ -449,7 +447,6 @@ public class DestructableCharacter : Destructable
                     // Facing left, the projectile is turned 180 degrees to reverse its heading.
                     proj.transform.Rotate(0, 0, 180);
                     proj2.Fired();
-                    amount++;
                 }
 
                 weapons[currentWeapon].currentAmmoCount--;

@@ -255,7 +255,7 @@ public class DestructableCharacterBossDrone : DesructaleCharacterBoss
 
         // Spread step in degrees between shots.
         float projectilespread = 12f;
-        Vector3 firePointTransform = firepoint.position; ;
+        Vector3 firePointTransform = firepoint.position;
         Quaternion firePointRot = firepoint.rotation;
 
         if (canAttack)
@@ -264,7 +264,6 @@ public class DestructableCharacterBossDrone : DesructaleCharacterBoss
             StartCoroutine(AttackDelay());
 
             ////RANGE ATTACK
-            bool crit = false; ;
             weaponEffects[currentWeapon].SetTrigger("Fire");
 
             for (int i = 0; i < positions[curPosition].projectileCount; i++)

@@ -97,7 +97,6 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
                 // Random.Range with ints excludes the upper bound, so each drop makes 3 or 4
                 // coins.
                 int rand = Random.Range(3, 5);
-                string output = "";
                 for (int j = 0; j < rand; j++)
                 {
                     GameObject coin = ObjectPool.instance.GetAnObject(itemToDrop[Random.Range(0, itemToDrop.Count)], 10, transform.position);
@@ -107,9 +106,6 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
                     // can exceed gold: 10 gold over 3 coins gives 4 each, 12 in all.
                     coin.GetComponent<PickUp>().amount = Mathf.CeilToInt((float)myStats.gold / rand);
                     coin.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-3, 3), 5), ForceMode2D.Impulse);
-                    // This string is built but never read.
-                    output += ", " + coin.GetComponent<PickUp>().amount.ToString();
-
                 }
             }
         }

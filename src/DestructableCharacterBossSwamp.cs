@@ -139,10 +139,8 @@ public class DestructableCharacterBossSwamp : DesructaleCharacterBoss
         if (isDead)
             return;
 
-        float totalDamage = amount;
-
         // Health is subtracted here directly rather than through the base TakeDamage.
-        myStats.health -= totalDamage;
+        myStats.health -= amount;
 
         DeadCheck(ignorehealthpacks);
 
@@ -153,11 +151,11 @@ public class DestructableCharacterBossSwamp : DesructaleCharacterBoss
 
         if (criticalHit)
         {
-            UICombatText.instance.ShowText(UICombatText.PopUpTypes.critDamage, this.transform.position + (Vector3.up * 2), UICombatText.instance.SetNumber(totalDamage));
+            UICombatText.instance.ShowText(UICombatText.PopUpTypes.critDamage, this.transform.position + (Vector3.up * 2), UICombatText.instance.SetNumber(amount));
         }
         else
         {
-            UICombatText.instance.ShowText(UICombatText.PopUpTypes.damage, this.transform.position + (Vector3.up * 2), UICombatText.instance.SetNumber(totalDamage));
+            UICombatText.instance.ShowText(UICombatText.PopUpTypes.damage, this.transform.position + (Vector3.up * 2), UICombatText.instance.SetNumber(amount));
         }
     }
 

@@ -916,7 +916,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
                         _weaponScript.currentAmmoCount = 0;
                     }
                 }
-                else if (_value.Key.Contains(("Grenade")))
+                else if (_value.Key.Contains("Grenade"))
                 {
                     myGrenade = Resources.Load<WeaponInfo>("Weapons/" + _value.Key);
                 }   

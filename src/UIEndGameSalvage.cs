@@ -734,8 +734,7 @@ public class UIEndGameSalvage : MonoBehaviour {
 
             // Saves the drop count now, because the loop below consumes numberEarned. Boxes 2 and
             // 3 roll the same number of drops as box 1.
-            int starterNumber1 = numberEarned;
-            int starterNumber3 = numberEarned;
+            int dropsPerBox = numberEarned;
 
             while (numberEarned > 0)
             {
@@ -843,7 +842,7 @@ public class UIEndGameSalvage : MonoBehaviour {
                     weights.Add(max);
                 }
 
-                numberEarned = starterNumber1;
+                numberEarned = dropsPerBox;
 
                 while (numberEarned > 0)
                 {
@@ -947,7 +946,7 @@ public class UIEndGameSalvage : MonoBehaviour {
                     weights.Add(max);
                 }
 
-                numberEarned = starterNumber3;
+                numberEarned = dropsPerBox;
 
                 while (numberEarned > 0)
                 {

@@ -28,8 +28,6 @@ public class UILevelReadyMenu : MonoBehaviour {
 		instance = this;
 	}
 
-	static Dictionary<string,int> ru;
-
 	public bool SetUp(string levelToLoadName, int stage, int level){
 		levelToLoad = levelToLoadName;
 		stageNum = stage;

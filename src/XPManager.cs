@@ -49,7 +49,6 @@ public class XPManager : MonoBehaviour
                 amt = Mathf.CeilToInt( amt * 0.6f );
                 break;
             case 2:
-                amt = amt;
                 break;
             case 3:
                 amt = Mathf.CeilToInt( amt * 1.5f );
