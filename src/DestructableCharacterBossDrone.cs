@@ -255,7 +255,7 @@ public class DestructableCharacterBossDrone : DesructaleCharacterBoss
 
         // Spread step in degrees between shots.
         float projectilespread = 12f;
-        Vector3 firePointTransform = firepoint.position;
+        Vector3 firePointPosition = firepoint.position;
         Quaternion firePointRot = firepoint.rotation;
 
         if (canAttack)
@@ -272,7 +272,7 @@ public class DestructableCharacterBossDrone : DesructaleCharacterBoss
                 {
                     // Burst shots are stacked vertically 0.2 apart, starting 0.2 below the fire
                     // point.
-                    firePointTransform = (firepoint.position + new Vector3(0f, -0.2f, 0f) + new Vector3(0, 0.2f * i, 0));
+                    firePointPosition = (firepoint.position + new Vector3(0f, -0.2f, 0f) + new Vector3(0, 0.2f * i, 0));
                 }
                 if (positions[curPosition].fireType == "spread")
                 {
@@ -281,7 +281,7 @@ public class DestructableCharacterBossDrone : DesructaleCharacterBoss
                     firePointRot = Quaternion.Euler(firepoint.rotation.eulerAngles + new Vector3(0, 0, -(projectilespread * ((positions[curPosition].projectileCount - 1) * 0.5f))) + new Vector3(0, 0, (projectilespread * i)));
                 }
 
-                GameObject proj = ObjectPool.instance.GetAnObject(myProjectile, 3, firePointTransform, firePointRot);
+                GameObject proj = ObjectPool.instance.GetAnObject(myProjectile, 3, firePointPosition, firePointRot);
                 proj.SetActive(true);
                 Projectile proj2 = proj.GetComponent<Projectile>();
                 proj2.team = team;
@@ -291,11 +291,11 @@ public class DestructableCharacterBossDrone : DesructaleCharacterBoss
                 proj2.myStats.range = 25;
                 proj2.passThrough = 0;
 
-                Vector3 rot2 = proj.transform.rotation.eulerAngles;
+                Vector3 rot = proj.transform.rotation.eulerAngles;
                 // Projectiles are turned 180 degrees to match the weapon's flipped aim from
                 // WeaponTrack.
-                rot2.z += 180;
-                proj.transform.rotation = Quaternion.Euler(rot2);
+                rot.z += 180;
+                proj.transform.rotation = Quaternion.Euler(rot);
 
                 proj2.Fired();
             }

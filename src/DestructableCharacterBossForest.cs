@@ -18,9 +18,9 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
     public float ambushDelay = 10f;
     public AmbushInfo ambushInfo;
 
-    float rtimer;
-    int rdirection;
-    float rdelay = 1f;
+    float wanderTimer;
+    int wanderDirection;
+    float wanderDelay = 1f;
 
     public enum EnemyType
     {
@@ -380,13 +380,13 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
         // X is frozen by default; Move is expected to allow horizontal motion again when the path
         // is clear.
         rigidBody.constraints = RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation;
-        // Idle wanders: it walks for rtimer seconds, then waits for rdelay seconds, then picks a
-        // new walk.
-        if (rtimer > 0)
+        // Idle wanders: it walks for wanderTimer seconds, then waits for wanderDelay seconds, then
+        // picks a new walk.
+        if (wanderTimer > 0)
         {
-            rtimer -= Time.deltaTime;
+            wanderTimer -= Time.deltaTime;
             Vector2 dir = Vector2.zero;
-            if (rdirection == 0)
+            if (wanderDirection == 0)
             {
                 dir = Vector2.left;
             }
@@ -412,23 +412,23 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
             }
 
 
-            if (rtimer <= 0)
+            if (wanderTimer <= 0)
             {
                 // The int overload of Random.Range gives a pause of 2 to 5 whole seconds.
-                rdelay = Random.Range(2, 6);
+                wanderDelay = Random.Range(2, 6);
             }
         }
-        else if (rdelay > 0)
+        else if (wanderDelay > 0)
         {
-            rdelay -= Time.deltaTime;
+            wanderDelay -= Time.deltaTime;
             Move(Vector2.zero);
             rigidBody.constraints = RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation;
-            if (rdelay <= 0)
+            if (wanderDelay <= 0)
             {
                 // Random.Range(2, 3) with ints always gives 2, so each walk lasts 2 seconds; the
                 // direction is 0 (left) or 1 (right).
-                rtimer = Random.Range(2, 3);
-                rdirection = Random.Range(0, 2);
+                wanderTimer = Random.Range(2, 3);
+                wanderDirection = Random.Range(0, 2);
             }
         }
 

@@ -494,9 +494,9 @@ public class DestructablePlayerCharacter : DestructableCharacter
 
                         // Mirrors the z angle because the body is flipped when facing right, so
                         // shots follow the aimed direction.
-                        Vector3 _ray = proj.transform.rotation.eulerAngles;
-                        _ray.z = -_ray.z;
-                        proj.transform.rotation = Quaternion.Euler(_ray);
+                        Vector3 _rot = proj.transform.rotation.eulerAngles;
+                        _rot.z = -_rot.z;
+                        proj.transform.rotation = Quaternion.Euler(_rot);
 
                         myproj.Fired();
                     }

@@ -131,11 +131,11 @@ public class MapController : MonoBehaviour
     IEnumerator DoLockAnimation()
     {
         animComver.SetActive(true);
-        int previousLife = PlayerPrefs.GetInt("OldStage");
-        while(previousLife > PlayerInfo.instance.currentStage)
+        int previousStage = PlayerPrefs.GetInt("OldStage");
+        while(previousStage > PlayerInfo.instance.currentStage)
         {
-            levelButtons[previousLife -1].DoLockanimation();
-            previousLife--;
+            levelButtons[previousStage -1].DoLockanimation();
+            previousStage--;
             yield return new WaitForSeconds(1f);
         }
         animComver.SetActive(false);

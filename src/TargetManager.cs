@@ -144,10 +144,10 @@ public class TargetManager : MonoBehaviour
                     {
                         if (targets[q].targetPoint.position.x < transform.position.x)
                         {
-                            float na = Vector2.Distance(transform.position, targets[q].targetPoint.position);
-                            if (dist > na && CanSee(targets[q].targetPoint))
+                            float targetDistance = Vector2.Distance(transform.position, targets[q].targetPoint.position);
+                            if (dist > targetDistance && CanSee(targets[q].targetPoint))
                             {
-                                dist = na;
+                                dist = targetDistance;
                                 target = targets[q];
                             }
                         }
@@ -156,10 +156,10 @@ public class TargetManager : MonoBehaviour
                     {
                         if (targets[q].transform.position.x < transform.position.x)
                         {
-                            float na = Vector2.Distance(transform.position, targets[q].transform.position);
-                            if (dist > na && CanSee(targets[q].transform))
+                            float targetDistance = Vector2.Distance(transform.position, targets[q].transform.position);
+                            if (dist > targetDistance && CanSee(targets[q].transform))
                             {
-                                dist = na;
+                                dist = targetDistance;
                                 target = targets[q];
                             }
                         }
@@ -171,10 +171,10 @@ public class TargetManager : MonoBehaviour
                     {
                         if (targets[q].targetPoint.position.x > transform.position.x)
                         {
-                            float na = Vector2.Distance(transform.position, targets[q].targetPoint.position);
-                            if (dist > na && CanSee(targets[q].targetPoint))
+                            float targetDistance = Vector2.Distance(transform.position, targets[q].targetPoint.position);
+                            if (dist > targetDistance && CanSee(targets[q].targetPoint))
                             {
-                                dist = na;
+                                dist = targetDistance;
                                 target = targets[q];
                             }
                         }
@@ -183,10 +183,10 @@ public class TargetManager : MonoBehaviour
                     {
                         if (targets[q].transform.position.x > transform.position.x)
                         {
-                            float na = Vector2.Distance(transform.position, targets[q].transform.position);
-                            if (dist > na && CanSee(targets[q].transform))
+                            float targetDistance = Vector2.Distance(transform.position, targets[q].transform.position);
+                            if (dist > targetDistance && CanSee(targets[q].transform))
                             {
-                                dist = na;
+                                dist = targetDistance;
                                 target = targets[q];
                             }
                         }
@@ -206,10 +206,10 @@ public class TargetManager : MonoBehaviour
         {
             if (targets[q].isDead == false && targets[q].targetable)
             {
-                float na = Vector2.Distance(transform.position, targets[q].transform.position);
-                if (dist > na && CanSee(targets[q].transform))
+                float targetDistance = Vector2.Distance(transform.position, targets[q].transform.position);
+                if (dist > targetDistance && CanSee(targets[q].transform))
                 {
-                    dist = na;
+                    dist = targetDistance;
                     target = targets[q];
                 }
             }
@@ -234,8 +234,8 @@ public class TargetManager : MonoBehaviour
         {
             if (targets[q].isDead == false )
             {
-                float na = Vector2.Distance(transform.position, targets[q].transform.position);
-                if (range > na)
+                float targetDistance = Vector2.Distance(transform.position, targets[q].transform.position);
+                if (range > targetDistance)
                 {
                     newTargets.Add(targets[q]);
                 }

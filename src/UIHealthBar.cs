@@ -33,8 +33,8 @@ public class UIHealthBar : MonoBehaviour {
 	public RectTransform parentRect;
 	public float parentWidth;
 	public float parentHeight;
-	float wid;
-	float het;
+	float screenWidth;
+	float screenHeight;
 	public bool inPool = true;
 	public DestructableCharacter des;
 
@@ -50,8 +50,8 @@ public class UIHealthBar : MonoBehaviour {
 		SetHealth(character.myStats.health / character.myStats.maxHealth);
 		level.text = character.myStats.level.ToString();
 		zName.text = character.myStats.characterName;
-		wid = Screen.width;
-		het = Screen.height;
+		screenWidth = Screen.width;
+		screenHeight = Screen.height;
 		switch(character.myStats.difficulty){
 		case 0:
 			level.color = colorNumberNothing;
@@ -117,8 +117,8 @@ public class UIHealthBar : MonoBehaviour {
 		Vector3 screenPosition = CameraFollow.instance.myCam.WorldToScreenPoint (myUnit.position);
 		screenPosition.x += widthOffset;
 		screenPosition.y += hightOffset;
-		screenPosition.x = screenPosition.x / wid;
-		screenPosition.y = screenPosition.y / het;
+		screenPosition.x = screenPosition.x / screenWidth;
+		screenPosition.y = screenPosition.y / screenHeight;
 
 		screenPosition.x *= parentWidth;
 		screenPosition.y *= parentHeight;

@@ -226,16 +226,16 @@ public class WeaponInfoMenu:MonoBehaviour
         }
     }
     /// <summary>
-    /// obj is the level on offer, used for stats, price and cost title; obj2 is the owned level,
+    /// offered is the level on offer, used for stats, price and cost title; owned is the level held,
     /// used only for the equipped sprite, which has replaces with notEquipped when false.
     /// </summary>
-    private void SetUpUI(GameObject obj, bool has, GameObject obj2)
+    private void SetUpUI(GameObject offered, bool has, GameObject owned)
     {
-        WeaponStats w = obj.GetComponent<Weapon>().myStats;
+        WeaponStats w = offered.GetComponent<Weapon>().myStats;
         currentSelectedWeapon = w;
         weaponInfo.sprite = w.weaponinfo;
         weaponIcon.sprite = w.weaponIcon;
-        weaponEquip.sprite = obj2.GetComponent<Weapon>().myStats.weaponequipInfo;
+        weaponEquip.sprite = owned.GetComponent<Weapon>().myStats.weaponequipInfo;
         weaponTitle.sprite = w.weapontitle;
         weaponCostTitle.sprite = w.weaponequipInfo;
         alreadyUp.GetComponent<Image>().sprite = w.weaponAlreadyMax;
@@ -276,13 +276,13 @@ public class WeaponInfoMenu:MonoBehaviour
     /// Same as SetUpUI but for the last level: price and buy controls are hidden and the max and
     /// already-upgraded markers shown.
     /// </summary>
-    private void SetUpUIFull(GameObject obj, bool has, GameObject obj2)
+    private void SetUpUIFull(GameObject offered, bool has, GameObject owned)
     {
-        WeaponStats w = obj.GetComponent<Weapon>().myStats;
+        WeaponStats w = offered.GetComponent<Weapon>().myStats;
         currentSelectedWeapon = w;
         weaponInfo.sprite = w.weaponinfo;
         weaponIcon.sprite = w.weaponIcon;
-        weaponEquip.sprite = obj2.GetComponent<Weapon>().myStats.weaponequipInfo;
+        weaponEquip.sprite = owned.GetComponent<Weapon>().myStats.weaponequipInfo;
         weaponTitle.sprite = w.weapontitle;
         weaponCostTitle.sprite = w.weaponequipInfo;
         alreadyUp.GetComponent<Image>().sprite = w.weaponAlreadyMax;
