@@ -548,8 +548,7 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
             {
                 targ.x = -targ.x;
                 float ang = Mathf.Atan2(targ.y, targ.x) * Mathf.Rad2Deg;
-                Quaternion _rot;
-                _rot = new Quaternion();
+                Quaternion _rot = new Quaternion();
                 _rot.eulerAngles = new Vector3(180, 0, ang - 180);
                 weapon.rotation = _rot;
 
@@ -558,8 +557,7 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
             {
 
                 float ang = Mathf.Atan2(targ.y, targ.x) * Mathf.Rad2Deg;
-                Quaternion _rot;
-                _rot = new Quaternion();
+                Quaternion _rot = new Quaternion();
                 _rot.eulerAngles = new Vector3(0, 0, ang - 180);
                 weapon.rotation = _rot;
             }
@@ -571,8 +569,7 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
                 Vector3 targ = (lookPos - weapon.position).normalized;
                 targ.x = -targ.x;
                 float ang = Mathf.Atan2(targ.y, targ.x) * Mathf.Rad2Deg;
-                Quaternion _rot;
-                _rot = new Quaternion();
+                Quaternion _rot = new Quaternion();
                 _rot.eulerAngles = new Vector3(0, 0, ang - 180);
                 weapon.rotation = _rot;
 
@@ -582,8 +579,7 @@ public class DestructableCharacterBossForest : DesructaleCharacterBoss
 
                 Vector3 targ = (lookPos - weapon.position).normalized;
                 float ang = Mathf.Atan2(targ.y, targ.x) * Mathf.Rad2Deg;
-                Quaternion _rot;
-                _rot = new Quaternion();
+                Quaternion _rot = new Quaternion();
                 _rot.eulerAngles = new Vector3(0, 0, ang + 180);
                 weapon.rotation = _rot;
             }

@@ -847,8 +847,7 @@ public class DestructablePlayerCharacter : DestructableCharacter
         
         float rotation_z = Mathf.Atan2(difference.y, difference.x) * Mathf.Rad2Deg;
 
-        Quaternion lookRotation;
-        lookRotation = new Quaternion();
+        Quaternion lookRotation = new Quaternion();
         lookRotation.eulerAngles = new Vector3(0, 0, rotation_z - 180);
 
         weapon.rotation = Quaternion.Lerp(weapon.rotation, lookRotation, Time.deltaTime * rotSpeed);
