@@ -6,13 +6,6 @@ public class CombatTests : EngineTest
 {
     static int Bullets() => Object.FindObjectsOfType<Projectile>().Count(p => p.col.enabled);
 
-    static void Fire(int frames)
-    {
-        Input.SetKey(KeyCode.L, true);
-        Host.Step(frames);
-        Input.ReleaseAll();
-    }
-
     [Fact]
     public void HeldFireShootsTheZombieSpendsAmmoShowsItAndStabsWhenEmpty()
     {
@@ -20,7 +13,7 @@ public class CombatTests : EngineTest
         var zombie = Stage.Enemy<DestructibleAICharacterBarf>(5, health: 1000);
         Host.Step(10);
         int ammo = PlayerInfo.instance.inventory["Ammo_Pistol"];
-        Fire(5);
+        Hold(KeyCode.L, 5);
         var bullet = Object.FindObjectsOfType<Projectile>().Single();
         Host.Step(30);
         Assert.Equal(ammo - 1, PlayerInfo.instance.inventory["Ammo_Pistol"]);
@@ -35,7 +28,7 @@ public class CombatTests : EngineTest
         GameManager.instance.StartEverything();
 
         PlayerInfo.instance.inventory["Ammo_Pistol"] = 0;
-        Fire(1);
+        Hold(KeyCode.L, 1);
         Assert.False(s.player.canMelee);
         Assert.Equal(0, Bullets());
         Assert.Empty(Host.errors);
@@ -53,7 +46,7 @@ public class CombatTests : EngineTest
             PlayerInfo.instance.inventory["Ammo_Shotgun"] = 5;
             Host.Step(1);
             s.player.weapons[0].myStats.fireMode = mode;
-            Fire(1);
+            Hold(KeyCode.L, 1);
             Assert.Equal(3, Bullets());
             Assert.Equal(4, PlayerInfo.instance.inventory["Ammo_Shotgun"]);
             var shots = Object.FindObjectsOfType<Projectile>().Select(p => mode == "burst" ? p.transform.position.y : p.transform.eulerAngles.z);
@@ -72,7 +65,7 @@ public class CombatTests : EngineTest
         var pistol = s.player.weapons[0].myStats;
         pistol.critChance = 100;
         pistol.passTrhough = 1;
-        Fire(1);
+        Hold(KeyCode.L, 1);
         Host.Step(40);
         Assert.Equal(1000 - pistol.damage * pistol.critAmount, near.myStats.health);
         Assert.Equal(1000, far.myStats.health);
@@ -83,7 +76,7 @@ public class CombatTests : EngineTest
         near.blockade = true;
         pistol.damageVsBlockers = 3;
         near.myStats.health = 1000;
-        Fire(1);
+        Hold(KeyCode.L, 1);
         Host.Step(40);
         Assert.Equal(1000 - pistol.damageVsBlockers, near.myStats.health);
         Assert.Equal(1000 - pistol.damage, far.myStats.health);
@@ -92,7 +85,7 @@ public class CombatTests : EngineTest
         near.team = 1;
         pistol.passTrhough = 0;
         far.myStats.health = 1000;
-        Fire(1);
+        Hold(KeyCode.L, 1);
         Host.Step(40);
         Assert.Equal(1000 - pistol.damage, far.myStats.health);
     }
@@ -107,7 +100,7 @@ public class CombatTests : EngineTest
         var a = Stage.Dummy(5);
         var b = Stage.Dummy(6.5f);
         Host.Step(1);
-        Fire(1);
+        Hold(KeyCode.L, 1);
         Host.Step(60);
         Assert.True(a.myStats.health < 1000);
         Assert.True(b.myStats.health < 1000);
@@ -119,7 +112,7 @@ public class CombatTests : EngineTest
         var s = Stage.Build();
         Host.Step(1);
         int ammo = PlayerInfo.instance.inventory["Ammo_Pistol"];
-        Fire(50); // one second at a 0.3 s interval: shots at 0, 0.3, 0.6 and 0.9 s
+        Hold(KeyCode.L, 50); // one second at a 0.3 s interval: shots at 0, 0.3, 0.6 and 0.9 s
         Assert.Equal(ammo - 4, PlayerInfo.instance.inventory["Ammo_Pistol"]);
     }
 
@@ -146,9 +139,7 @@ public class MeleeAndGrenadeTests : EngineTest
         var zombie = Stage.Enemy<DestructibleAICharacterBarf>(1.3f, health: 20);
         var behind = Stage.Dummy(-1.5f);
         Host.Step(2);
-        Input.SetKey(KeyCode.K, true);
-        Host.Step(1);
-        Input.ReleaseAll();
+        Hold(KeyCode.K, 1);
         Assert.False(s.player.canMelee);
         Host.Step(30);
         Assert.True(s.player.canMelee);
@@ -178,17 +169,13 @@ public class MeleeAndGrenadeTests : EngineTest
         var b = Stage.Dummy(5.5f);
         Host.Step(2);
         var first = s.player.weapons[0];
-        Input.SetKey(KeyCode.Alpha1, true);
-        Host.Step(1);
-        Input.ReleaseAll();
+        Hold(KeyCode.Alpha1, 1);
         Assert.NotSame(first, s.player.weapons[s.player.currentWeapon]);
         Assert.Equal(PlayerInfo.instance.inventory[s.player.weapons[s.player.currentWeapon].myStats.ammoID].ToString(), s.ui.ammoCount.text);
         Assert.Same(s.player.weapons[s.player.currentWeapon].weaponHud, s.ui.weaponIcon.sprite);
 
         int grenades = PlayerInfo.instance.grenades;
-        Input.SetKey(KeyCode.J, true);
-        Host.Step(1);
-        Input.ReleaseAll();
+        Hold(KeyCode.J, 1);
         Assert.Equal((grenades - 1).ToString(), s.ui.grenadeCount.text);
         Host.Step(120);
         var thrown = Object.FindObjectsOfType<Grenade>().Single();

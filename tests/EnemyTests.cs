@@ -15,9 +15,7 @@ public class EnemyTests : EngineTest
         Assert.False(barf.hasAIStarted);
         Assert.Equal(10, barf.transform.position.x, 2);
 
-        Input.SetKey(KeyCode.D, true);
-        Host.Step(40);
-        Input.ReleaseAll();
+        Hold(KeyCode.D, 40);
         Assert.True(barf.hasAIStarted);
         var bar = barf.myHealthbar;
         Assert.False(bar.inPool);
@@ -27,9 +25,7 @@ public class EnemyTests : EngineTest
         Assert.True(s.player.myStats.health < s.player.myStats.maxHealth);
 
         TokenManager.instance.chanceToDrop = TokenManager.instance.chanceToDropMax = 1;
-        Input.SetKey(KeyCode.L, true);
-        Host.Step(80);
-        Input.ReleaseAll();
+        Hold(KeyCode.L, 80);
         Assert.True(barf.isDead);
         Assert.True(bar.inPool);
         Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.text == "10" && t.transform.parent.name.StartsWith("Popup"));

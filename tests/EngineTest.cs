@@ -11,4 +11,12 @@ public abstract class EngineTest
         Debug.quiet = true;
         Host.Reset();
     }
+
+    // Holds a key for a number of frames, then lets go of every key.
+    protected static void Hold(KeyCode key, int frames)
+    {
+        Input.SetKey(key, true);
+        Host.Step(frames);
+        Input.ReleaseAll();
+    }
 }

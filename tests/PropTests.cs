@@ -28,9 +28,7 @@ public class ContainerTests : EngineTest
         ad.rewards.Add(new RewardItem { item = "xp", amount = 8 });
         Host.Step(2);
 
-        Input.SetKey(KeyCode.L, true);
-        Host.Step(150);
-        Input.ReleaseAll();
+        Hold(KeyCode.L, 150);
         Assert.True(crate.isDead);
         Assert.False(crate.myCollider.enabled);
         Assert.False(crate.myRenderer.enabled);
@@ -89,13 +87,6 @@ public class PropTests : EngineTest
         return Host.Wire(go.AddComponent<T>());
     }
 
-    static void Walk(int frames)
-    {
-        Input.SetKey(KeyCode.D, true);
-        Host.Step(frames);
-        Input.ReleaseAll();
-    }
-
     [Fact]
     public void TheKeyOpensTheGateASwitchTogglesItsGateAMineExplodesAndThingsMove()
     {
@@ -122,7 +113,7 @@ public class PropTests : EngineTest
         spinner.rotate = new Vector3(0, 0, 90);
         var pulse = new GameObject("Pulse").AddComponent<ScalePulse>();
 
-        Walk(20);
+        Hold(KeyCode.D, 20);
         Host.Step(120);
         Assert.True(s.ui.hasKey);
         Assert.True(s.ui.keyIcon.activeSelf);
@@ -134,16 +125,16 @@ public class PropTests : EngineTest
         Assert.InRange(pulse.transform.localScale.y, 0.75f, 1.3f);
         Assert.NotEqual(1, pulse.transform.localScale.y);
 
-        Walk(20);
+        Hold(KeyCode.D, 20);
         Assert.True(gate.open.activeSelf);
         Assert.False(gate.closed.activeSelf);
         Assert.False(s.ui.hasKey);
-        Walk(15);
+        Hold(KeyCode.D, 15);
         Assert.False(gateSwitch.isOpen);
         Assert.True(gateSwitch.closed.activeSelf);
 
         s.player.invTimer = 0;
-        Walk(15);
+        Hold(KeyCode.D, 15);
         Host.Step(40);
         Assert.True(mine.hasExploded);
         Assert.Equal(s.player.myStats.maxHealth - 20, s.player.myStats.health);

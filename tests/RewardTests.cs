@@ -31,9 +31,7 @@ public class PickupTests : EngineTest
         var near = Drop<PickUpCoin>("Near", -2.5f, 2);
         Host.Step(60);
         Assert.True(near.collected); // drawn to the player
-        Input.SetKey(KeyCode.D, true);
-        Host.Step(30);
-        Input.ReleaseAll();
+        Hold(KeyCode.D, 30);
         Assert.All(pickups, p => Assert.True(p.collected));
         Assert.True(lost.canGroup.color.a < 1);
         Host.Step(120);

@@ -33,9 +33,7 @@ public class StageTests : EngineTest
         // A jump during a knife swing, which pins the body vertically, still leaves the ground.
         Input.ReleaseAll();
         Host.Step(150);
-        Input.SetKey(KeyCode.K, true);
-        Host.Step(1);
-        Input.ReleaseAll();
+        Hold(KeyCode.K, 1);
         Input.SetKey(KeyCode.V, true);
         Host.Step(10);
         Assert.True(s.player.transform.position.y > 0.8f);
@@ -85,9 +83,7 @@ public class HudAndCheckpointTests : EngineTest
     {
         var s = Stage.Build();
         Host.Step(2);
-        Input.SetKey(KeyCode.D, true);
-        Host.Step(30);
-        Input.ReleaseAll();
+        Hold(KeyCode.D, 30);
         Host.Step(5);
         var spot = s.player.transform.position;
         s.ui.ReachedCheckPoint();
@@ -95,15 +91,11 @@ public class HudAndCheckpointTests : EngineTest
         Assert.Equal(1, s.ui.checkpoint.group.alpha);
         PlayerInfo.instance.inventory["Ammo_Pistol"] = 3;
         s.player.myStats.health = 10;
-        Input.SetKey(KeyCode.R, true);
-        Host.Step(1);
-        Input.ReleaseAll();
+        Hold(KeyCode.R, 1);
         Assert.Equal(30, PlayerInfo.instance.inventory["Ammo_Pistol"]);
         Assert.Equal(s.player.myStats.maxHealth, s.player.myStats.health);
 
-        Input.SetKey(KeyCode.D, true);
-        Host.Step(10);
-        Input.ReleaseAll();
+        Hold(KeyCode.D, 10);
         s.player.invTimer = 0;
         int lives = PlayerInfo.instance.lives;
         s.player.TakeDamage(10000, false);
@@ -161,9 +153,7 @@ public class HudAndCheckpointTests : EngineTest
         float y = s.player.transform.position.y;
         Host.Step(30);
         Assert.Equal(at, zombie.transform.position);
-        Input.SetKey(KeyCode.Escape, true);
-        Host.Step(1);
-        Input.ReleaseAll();
+        Hold(KeyCode.Escape, 1);
         Host.Step(2);
         Assert.True(s.player.transform.position.y > y + 0.2f); // still rising
         Host.Step(30);
